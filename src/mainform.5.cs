@@ -6,11 +6,9 @@ using System.Windows.Forms;
 using System.Drawing;   
 using System.Drawing.Imaging;
 using CyUSB;
-using CyUSB.PSoC;
 using System.Threading;
 using iTextSharp.text;
 using iTextSharp.text.pdf;
-using Vendor_Functions; 
 using Bootloader_Utils;
 using System.Linq;
 using CableProwler.Code;
@@ -745,7 +743,7 @@ namespace CableProwler
 
                     // The call blocks the UI thread until every row of the file has been sent;
                     // progress arrives through the ProgressUpdate delegate.
-                    result = (ReturnCodes)Bootloader_Utils.CyBtldr_Program(Chosen_File_Cyacd, ref comm_data, update);
+                    result = (ReturnCodes)Bootloader_Utils.Bootloader_Utils.CyBtldr_Program(Chosen_File_Cyacd, ref comm_data, update);
 
                     System.Console.WriteLine("Done!");
                     now = DateTime.Now;
@@ -877,7 +875,7 @@ namespace CableProwler
                     // before the panel is captured.
                     System.Threading.Thread.Sleep(1000);
                     Application.DoEvents();
-                    Document document = new Document(PageSize.LETTER, 0, 0, 0, 0);
+                    Document document = new Document(PageSize.Letter, 0, 0, 0, 0);
                     PdfWriter docWriter = PdfWriter.GetInstance(document, new FileStream(outputFileDialog1.FileName, FileMode.Create));
 
                     document.Open();
@@ -932,7 +930,7 @@ namespace CableProwler
                             }
                             
                             get_next_image((byte)x);
-                            iTextSharp.text.Image jpg = iTextSharp.text.Image.GetInstance("temp.jpg");
+                            iTextSharp.text.Image jpg = iTextSharp.text.Image.GetInstance(Path.GetFullPath("temp.jpg"));
                             jpg.ScaleToFit(180f, 270f);
                             // textLeft is used as the distance from the top of the page for the
                             // image, and pictureTop as the paragraph indent; the names do not
