@@ -957,7 +957,14 @@ namespace CableProwler
                         }
                     }
                     document.Close();
-                    System.Diagnostics.Process.Start(outputFileDialog1.FileName);
+                    try
+                    {
+                        System.Diagnostics.Process.Start(outputFileDialog1.FileName);
+                    }
+                    catch (Exception ex)
+                    {
+                        MessageBox.Show(ex.Message);
+                    }
 
                     // The report loop left the last selected test loaded, so the currently
                     // selected file is restored for the main view.

@@ -22,13 +22,6 @@ namespace CableProwler.Tests
                 form.Call("OnPaint", new PaintEventArgs(graphics, form.ClientRectangle));
         }
 
-        void Select(params int[] indexes)
-        {
-            ListBox list = form.Get<ListBox>("FileSelectValue");
-            list.ClearSelected();
-            foreach (int index in indexes) list.SetSelected(index, true);
-        }
-
         [Fact]
         public void ViewingEachKindOfTestSetsWhatItsScreenShows()
         {
@@ -46,7 +39,7 @@ namespace CableProwler.Tests
                 Assert.Equal(1, form.Get<byte>("pair_short"));
                 Paint();
 
-                Select(1);
+                form.Select(1);
                 Assert.Equal("Cable B", form.Get<Label>("TestName").Text);
                 Assert.True(form.Get<bool>("remote_found") && form.Get<bool>("Voice_mode") && form.Get<bool>("Wire_Type") && form.Get<bool>("Pair_order"));
                 Assert.False(form.Get<bool>("coax_mode") || form.Get<bool>("meters") || form.Get<bool>("vshort") || form.Get<bool>("Wshort"));
@@ -57,7 +50,7 @@ namespace CableProwler.Tests
                 Assert.Equal(new ushort[] { 0, 7, 6, 5, 4, 3, 2, 0, 0 }, form.Get<ushort[]>("Split_wire"));
                 Paint();
 
-                Select(2);
+                form.Select(2);
                 Assert.Equal(1, form.Get<byte>("PoE_mode"));
                 Assert.True(form.Get<bool>("PoE_Plus"));
                 Assert.Equal(0x8000, form.Get<ushort>("FastLink_Register"));
@@ -94,7 +87,7 @@ namespace CableProwler.Tests
             StartWithList(Records.Coax, Records.Cable, Records.Network);
             Ui.Run(() =>
             {
-                Select(0, 2);
+                form.Select(0, 2);
                 form.Press("Delete_Test");
                 Assert.Equal(new[] { "Cable B" }, form.Listed());
                 Assert.Equal("Cable B", form.Get<Label>("TestName").Text);
@@ -113,6 +106,24 @@ namespace CableProwler.Tests
 
             Start();
             Ui.Run(() => Assert.Empty(form.Listed()));
+        }
+
+        [Fact]
+        public void SelectAllButtonAndCtrlASelectEveryTest()
+        {
+            StartWithList(Records.Coax, Records.Cable, Records.Network);
+            Ui.Run(() =>
+            {
+                ListBox list = form.Get<ListBox>("FileSelectValue");
+                form.Press("selectAllButton");
+                Ui.Pump(() => list.SelectedIndices.Count == 3);
+                Assert.Equal(3, list.SelectedIndices.Count);
+
+                form.Select(1);
+                form.Call("OnKeyUp", new KeyEventArgs(Keys.Control | Keys.A));
+                Ui.Pump(() => list.SelectedIndices.Count == 3);
+                Assert.Equal(3, list.SelectedIndices.Count);
+            });
         }
 
         [Fact]
@@ -143,7 +154,7 @@ namespace CableProwler.Tests
             Ui.FileName = report;
             Ui.Run(() =>
             {
-                Select(0, 2);
+                form.Select(0, 2);
                 form.Press("createCSVReportToolStripMenuItem");
             });
             string[] rows = File.ReadAllLines(report);
@@ -166,13 +177,11 @@ namespace CableProwler.Tests
 
             string pdf = Path.Combine(Temp, "report.pdf");
             Ui.FileName = pdf;
-            Exception opening = Record.Exception(() => Ui.Run(() =>
+            Ui.Run(() =>
             {
-                Select(0, 1);
+                form.Select(0, 1);
                 form.Press("savePDFToolStripMenuItem");
-            }));
-            // The written report is then opened in the desktop's viewer, which Mono here cannot start.
-            Assert.True(opening == null || opening is System.ComponentModel.Win32Exception);
+            });
             byte[] document = File.ReadAllBytes(pdf);
             Assert.Equal("%PDF", System.Text.Encoding.ASCII.GetString(document, 0, 4));
         }

@@ -1,6 +1,7 @@
 using System;
 using System.Drawing;
 using System.IO;
+using System.Linq;
 using System.Windows.Forms;
 using Xunit;
 
@@ -34,8 +35,13 @@ namespace CableProwler.Tests
         {
             Start();
             Ui.Run(() => form.Press("deutschToolStripMenuItem"));
-            Ui.Run(() => Assert.Equal("Testname:", form.Get<Label>("label3").Text));
+            Ui.Run(() =>
+            {
+                Assert.Equal("Testname:", form.Get<Label>("label3").Text);
+                form.Press("aboutToolStripMenuItem");
+            });
             Assert.Equal(3, Properties.Settings.Default.Language);
+            Assert.Equal("KabelTester -Controller\r\nVersion 1.0.0.0", Ui.Messages.Single());
             Close();
 
             Start();

@@ -5,6 +5,7 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Runtime.ExceptionServices;
+using System.Runtime.InteropServices;
 using System.Threading;
 using System.Windows.Forms;
 using CableProwler;
@@ -89,6 +90,24 @@ namespace CableProwler.Tests
             return result;
         }
 
+        [DllImport("libX11.so.6")]
+        static extern IntPtr XOpenDisplay(IntPtr name);
+        [DllImport("libX11.so.6")]
+        static extern int XSetInputFocus(IntPtr display, IntPtr window, int revertTo, IntPtr time);
+        [DllImport("libX11.so.6")]
+        static extern int XCloseDisplay(IntPtr display);
+
+        /// <summary>
+        /// Gives the window the keyboard focus, as a window manager does when the user clicks it
+        /// (Xvfb runs none; SendKeys goes to the focused window).
+        /// </summary>
+        public static void Focus(Form window)
+        {
+            IntPtr display = XOpenDisplay(IntPtr.Zero);
+            XSetInputFocus(display, window.Handle, 1, IntPtr.Zero);
+            XCloseDisplay(display);
+        }
+
         /// <summary>On the UI thread: handles events until the condition holds.</summary>
         public static void Pump(Func<bool> until, int milliseconds = 10000)
         {
@@ -130,6 +149,13 @@ namespace CableProwler.Tests
             else ((ToolStripItem)item).PerformClick();
         }
 
+        public static void Select(this MainForm form, params int[] indexes)
+        {
+            ListBox list = form.Get<ListBox>("FileSelectValue");
+            list.ClearSelected();
+            foreach (int index in indexes) list.SetSelected(index, true);
+        }
+
         public static string[] Listed(this MainForm form)
         {
             return form.Get<ListBox>("FileSelectValue").Items.Cast<string>().ToArray();
@@ -167,6 +193,7 @@ namespace CableProwler.Tests
                 var window = new MainForm();
                 window.Show();
                 Application.DoEvents();
+                Ui.Focus(window);
                 return window;
             });
             return form;
@@ -175,7 +202,7 @@ namespace CableProwler.Tests
         /// <summary>Closes the window as the user does; it saves a changed list then.</summary>
         protected void Close()
         {
-            Ui.Run(() => form.Dispose());
+            Ui.Run(() => form.Close());
             form = null;
         }
 
