@@ -55,6 +55,16 @@ namespace CableProwler.Tests
         }
 
         [Fact]
+        public void AsksWhetherATesterOfNeitherVersionIsAnLVersion()
+        {
+            Attach(Records.Memory(), "");
+            Ui.Answer = "No";
+            Start();
+            Ui.Run(() => Assert.Equal("Cable Tester Detected Version Non L", Status));
+            Assert.Equal(new[] { "Tester version" }, Ui.Messages);
+        }
+
+        [Fact]
         public void DetectsAVersionETesterAttachedLaterAndItsRemoval()
         {
             Environment.SetEnvironmentVariable("TESTER_MEMORY", Memory);
