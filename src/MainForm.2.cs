@@ -470,11 +470,10 @@ namespace CableProwler
                         break;
 
                     case 0x8004: // DBT_DEVICEREMOVECOMPLETE
-                        // hide the "attached"picture when the device is removed
-                        this.miniInfoForm.Visible = false;
-
                         if (MyDeviceManagement.DeviceNameMatch(m, myDevicePathName))
                         {
+                            // hide the "attached"picture when the device is removed
+                            this.miniInfoForm.Visible = false;
                             toolStripStatusLabel1.Text = Cable_Prowler_Removed[Language];
                             // The flag is cleared before the handles are closed, so code that
                             // checks myDeviceDetected stops treating the tester as present.

@@ -619,6 +619,7 @@ namespace CableProwler
         private byte Select_color(byte wire)
         {
             byte solid = 0;
+            Pen previousPen = myPenMulti;
             if (Voice_mode == true)
             {
                 // Voice mode switches on wire - 1, so only wires 2 to 7 match a case. Wires 2, 3
@@ -704,7 +705,9 @@ namespace CableProwler
                 }
             }
             // If no case matched, this sets caps on whatever pen myPenMulti already held, and the
-            // method returns 0.
+            // method returns 0; a pen that a case replaced is released.
+            if (myPenMulti != previousPen)
+                previousPen.Dispose();
             myPenMulti.EndCap = LineCap.Round;
             myPenMulti.StartCap = LineCap.Round;
             return solid;

@@ -279,6 +279,7 @@ namespace CableProwler
 
             if (driversFileExist(instanceID))
             {
+                 eventLog.Dispose();
                  return true;
             }
             else
@@ -292,6 +293,7 @@ namespace CableProwler
                  {
                     // not created yet
                     createDriversFile(instanceID);
+                    eventLog.Dispose();
                     return true;
                  }
             }
@@ -334,6 +336,7 @@ namespace CableProwler
                 }
                     
             }
+            eventLog.Dispose();
             if (found == false)
             {
                 Console.WriteLine("device NOT found ");
@@ -381,7 +384,7 @@ namespace CableProwler
             if (Changed)
                 SaveFile(true);
             Shutdown();
-            if (this.Disposing)
+            if (disposing)
             {
                 if (components != null)
                 {

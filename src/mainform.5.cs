@@ -356,7 +356,10 @@ namespace CableProwler
             g.DrawLine(myPen5, 319, 1, 319, 217);
             // memoryImage keeps the 320 x 240 capture; the print page handler redraws from it, so
             // it must be set before printing starts.
+            if (memoryImage != null) memoryImage.Dispose();
             memoryImage = (Bitmap)tracedImage.Clone(rect, tracedImage.PixelFormat);
+            g.Dispose();
+            tracedImage.Dispose();
 
             Bitmap img2 = new Bitmap(bitmapWidth1, bitmapHeight1);
             // At 1200 dpi a 3840 x 2880 image comes out at 3.2 x 2.4 inches.
@@ -364,6 +367,7 @@ namespace CableProwler
             Graphics hrGraphics = Graphics.FromImage(img2);  //trace image is now 3840 x 2880, output1.jpg is 6.4 x 4.8"
             hrGraphics.InterpolationMode = System.Drawing.Drawing2D.InterpolationMode.HighQualityBicubic;
             hrGraphics.DrawImage(memoryImage, 0, 0, bitmapWidth1, bitmapHeight1);
+            hrGraphics.Dispose();
 
             return (img2);
         }
@@ -383,6 +387,7 @@ namespace CableProwler
             {
                 img2.Save(outputFileDialog1.FileName, System.Drawing.Imaging.ImageFormat.Jpeg);
             }
+            img2.Dispose();
 
         }
 		
@@ -393,7 +398,7 @@ namespace CableProwler
 		{
             // The returned high resolution bitmap is not used here; the call is made only to
             // refresh memoryImage for the print page handler.
-            setupBitmap();
+            setupBitmap().Dispose();
 			
 			PrintDialog pd = new PrintDialog();		
 			pd.Document = printDocument1; 
@@ -439,6 +444,8 @@ namespace CableProwler
             // The image carries 1200 dpi, so DrawImage sizes it from that resolution instead of
             // from its pixel count.
             e.Graphics.DrawImage(img2, 100, 100);
+            hrGraphics.Dispose();
+            img2.Dispose();
             
         }
 
@@ -844,7 +851,10 @@ namespace CableProwler
             g.DrawLine(myPen5, 1, 1, 319, 1);
             g.DrawLine(myPen5, 1, 1, 1, 217);
             g.DrawLine(myPen5, 319, 1, 319, 217);
+            if (memoryImage != null) memoryImage.Dispose();
             memoryImage = (Bitmap)tracedImage.Clone(rect, tracedImage.PixelFormat);
+            g.Dispose();
+            tracedImage.Dispose();
 
             Bitmap img2 = new Bitmap(bitmapWidth1, bitmapHeight1);
             img2.SetResolution(1200, 1200);  //high resolution output1.jpg 
@@ -855,6 +865,8 @@ namespace CableProwler
             // The image is written to temp.jpg in the working directory and overwritten for each
             // test; the PDF loop reads it back right away.
             img2.Save("temp.jpg", System.Drawing.Imaging.ImageFormat.Jpeg);
+            hrGraphics.Dispose();
+            img2.Dispose();
 
         }
 
@@ -868,7 +880,7 @@ namespace CableProwler
             
             if (outputFileDialog1.ShowDialog() == DialogResult.OK)
             {
-                if (FileSelectValue.Items.Count != 0)
+                if (FileSelectValue.SelectedIndices.Count != 0)
                 {
                     Application.DoEvents();
                     // The pause and the DoEvents calls let the dialog close and the form repaint

@@ -184,6 +184,16 @@ namespace CableProwler.Tests
             });
             byte[] document = File.ReadAllBytes(pdf);
             Assert.Equal("%PDF", System.Text.Encoding.ASCII.GetString(document, 0, 4));
+
+            // Tests listed but none selected: no report, and no broken file.
+            string none = Path.Combine(Temp, "none.pdf");
+            Ui.FileName = none;
+            Ui.Run(() =>
+            {
+                form.Get<ListBox>("FileSelectValue").ClearSelected();
+                form.Press("savePDFToolStripMenuItem");
+            });
+            Assert.False(File.Exists(none));
         }
     }
 }
