@@ -96,7 +96,7 @@ namespace CableProwler
 
             // The prefix is indexed by Language, so Cable_Prowler_Detected needs one entry per
             // language value.
-            toolStripStatusLabel1.Text = Cable_Prowler_Detected[(int)Language] + toolText;
+            toolStripStatusLabel1.Text = Cable_Prowler_Detected[Language] + toolText;
             
             return true;
         }

@@ -43,8 +43,8 @@ namespace CableProwler
                     {
                         Init_coax_screen(ref graphicsObj);
 
-                            if (meters)DisplayString1 = string.Format("{1} = {0:f1} m",pair1_length * 0.3048, Length[(int)Language]);
-                            else DisplayString1 = string.Format("{1} = {0:f1} {2}",pair1_length, Length[(int)Language],ft[(int)Language]);
+                            if (meters)DisplayString1 = string.Format("{1} = {0:f1} m",pair1_length * 0.3048, Length[Language]);
+                            else DisplayString1 = string.Format("{1} = {0:f1} {2}",pair1_length, Length[Language],ft[Language]);
 
                         graphicsObj.DrawString (DisplayString1, myFont, myBrushBlack, X + 105, Y + 136 );
                         if(pair1_length != 0)
@@ -81,26 +81,26 @@ namespace CableProwler
                             // in which case, return the lengths for pair1.
 
                             Display_id (ID_found, ref graphicsObj);
-                            if(meters) DisplayString1 = string.Format("{1} = {0:f1} m",pair1_length * 0.3048, Length[(int)Language]);
-                            else DisplayString1 = string.Format("{1} = {0:f1} {2}",pair1_length, Length[(int)Language],ft[(int)Language]);
+                            if(meters) DisplayString1 = string.Format("{1} = {0:f1} m",pair1_length * 0.3048, Length[Language]);
+                            else DisplayString1 = string.Format("{1} = {0:f1} {2}",pair1_length, Length[Language],ft[Language]);
 
                             graphicsObj.DrawString (DisplayString1, myFont, myBrushBlack, X + 105, Y + 136 );
-                            if(remote_found == false && ID_found == 1)DisplayString1 = string.Format("{0} = -------", Length[(int)Language]);
+                            if(remote_found == false && ID_found == 1)DisplayString1 = string.Format("{0} = -------", Length[Language]);
                             else
                             {
-                                if(meters)DisplayString1 = string.Format("{1} = {0:f1} m", pair2_length * 0.3048, Length[(int)Language]);
-                                else DisplayString1 = string.Format("{1} = {0:f1} {2}", pair2_length, Length[(int)Language],ft[(int)Language]);
+                                if(meters)DisplayString1 = string.Format("{1} = {0:f1} m", pair2_length * 0.3048, Length[Language]);
+                                else DisplayString1 = string.Format("{1} = {0:f1} {2}", pair2_length, Length[Language],ft[Language]);
                             }
                             graphicsObj.DrawString (DisplayString1, myFont, myBrushBlack, X + 105, Y + 156 );
 
-                            if(meters)DisplayString1 = string.Format("{1} = {0:f1} m", pair3_length * 0.3048, Length[(int)Language]);
-                            else DisplayString1 = string.Format("{1} = {0:f1} {2}", pair3_length, Length[(int)Language],ft[(int)Language]);
+                            if(meters)DisplayString1 = string.Format("{1} = {0:f1} m", pair3_length * 0.3048, Length[Language]);
+                            else DisplayString1 = string.Format("{1} = {0:f1} {2}", pair3_length, Length[Language],ft[Language]);
                             graphicsObj.DrawString (DisplayString1, myFont, myBrushBlack, X + 105, Y + 176);
 
                             if(Voice_mode == false)
                             { 
-                                if(meters)DisplayString1 = string.Format("{1} = {0:f1} m", pair4_length * 0.3048, Length[(int)Language]);
-                                else DisplayString1 = string.Format("{1} = {0:f1} {2}", pair4_length, Length[(int)Language],ft[(int)Language]);
+                                if(meters)DisplayString1 = string.Format("{1} = {0:f1} m", pair4_length * 0.3048, Length[Language]);
+                                else DisplayString1 = string.Format("{1} = {0:f1} {2}", pair4_length, Length[Language],ft[Language]);
                                 graphicsObj.DrawString (DisplayString1, myFont, myBrushBlack, X + 105, Y + 196);
                             }
 
@@ -118,7 +118,7 @@ namespace CableProwler
                                     display_wires (ref graphicsObj);     
                                     display_shorts(ref graphicsObj);
                                 }
-                                else if(ID_found != 0) graphicsObj.DrawString(ID_No_Remote[(int)Language], myFont, myBrushBlack, X + 10, Y + 40);
+                                else if(ID_found != 0) graphicsObj.DrawString(ID_No_Remote[Language], myFont, myBrushBlack, X + 10, Y + 40);
                             }
 
 						    if(remote_found == true || ID_found == 0)							// if NG
@@ -158,8 +158,8 @@ namespace CableProwler
                 {
                     Init_coax_screen(ref graphicsObj);
 
-                        if (meters)DisplayString1 = string.Format("{1} = {0:f1} m",pair1_length * 0.3048, Length[(int)Language]);
-                        else DisplayString1 = string.Format("{1} = {0:f1} {2}",pair1_length, Length[(int)Language],ft[(int)Language]);
+                        if (meters)DisplayString1 = string.Format("{1} = {0:f1} m",pair1_length * 0.3048, Length[Language]);
+                        else DisplayString1 = string.Format("{1} = {0:f1} {2}",pair1_length, Length[Language],ft[Language]);
 
                     graphicsObj.DrawString (DisplayString1, myFont, myBrushBlack, X + 105, Y + 136 );
                     if(pair1_length != 0)
@@ -194,26 +194,26 @@ namespace CableProwler
                         // in which case, return the lengths for pair1.
 
                         Display_id (ID_found, ref graphicsObj);
-                        if(meters) DisplayString1 = string.Format("{1} = {0:f1} m",pair1_length * 0.3048, Length[(int)Language]);
-                        else DisplayString1 = string.Format("{1} = {0:f1} {2}",pair1_length, Length[(int)Language],ft[(int)Language]);
+                        if(meters) DisplayString1 = string.Format("{1} = {0:f1} m",pair1_length * 0.3048, Length[Language]);
+                        else DisplayString1 = string.Format("{1} = {0:f1} {2}",pair1_length, Length[Language],ft[Language]);
 
                         graphicsObj.DrawString (DisplayString1, myFont, myBrushBlack, X + 105, Y + 136 );
-                        if(remote_found == false && ID_found == 1)DisplayString1 = string.Format("{0} = -------", Length[(int)Language]);
+                        if(remote_found == false && ID_found == 1)DisplayString1 = string.Format("{0} = -------", Length[Language]);
                         else
                         {
-                            if(meters)DisplayString1 = string.Format("{1} = {0:f1} m", pair2_length * 0.3048, Length[(int)Language]);
-                            else DisplayString1 = string.Format("{1} = {0:f1} {2}", pair2_length, Length[(int)Language],ft[(int)Language]);
+                            if(meters)DisplayString1 = string.Format("{1} = {0:f1} m", pair2_length * 0.3048, Length[Language]);
+                            else DisplayString1 = string.Format("{1} = {0:f1} {2}", pair2_length, Length[Language],ft[Language]);
                         }
                         graphicsObj.DrawString (DisplayString1, myFont, myBrushBlack, X + 105, Y + 156 );
 
-                        if(meters)DisplayString1 = string.Format("{1} = {0:f1} m", pair3_length * 0.3048, Length[(int)Language]);
-                        else DisplayString1 = string.Format("{1} = {0:f1} {2}", pair3_length, Length[(int)Language],ft[(int)Language]);
+                        if(meters)DisplayString1 = string.Format("{1} = {0:f1} m", pair3_length * 0.3048, Length[Language]);
+                        else DisplayString1 = string.Format("{1} = {0:f1} {2}", pair3_length, Length[Language],ft[Language]);
                         graphicsObj.DrawString (DisplayString1, myFont, myBrushBlack, X + 105, Y + 176);
 
                         if(Voice_mode == false)
                         { 
-                            if(meters)DisplayString1 = string.Format("{1} = {0:f1} m", pair4_length * 0.3048, Length[(int)Language]);
-                            else DisplayString1 = string.Format("{1} = {0:f1} {2}", pair4_length, Length[(int)Language],ft[(int)Language]);
+                            if(meters)DisplayString1 = string.Format("{1} = {0:f1} m", pair4_length * 0.3048, Length[Language]);
+                            else DisplayString1 = string.Format("{1} = {0:f1} {2}", pair4_length, Length[Language],ft[Language]);
                             graphicsObj.DrawString (DisplayString1, myFont, myBrushBlack, X + 105, Y + 196);
                         }
 
@@ -231,7 +231,7 @@ namespace CableProwler
                                 display_wires (ref graphicsObj);     
                                 display_shorts(ref graphicsObj);
                             }
-                            else if(ID_found != 0) graphicsObj.DrawString(ID_No_Remote[(int)Language], myFont, myBrushBlack, X + 10, Y + 40);
+                            else if(ID_found != 0) graphicsObj.DrawString(ID_No_Remote[Language], myFont, myBrushBlack, X + 10, Y + 40);
                         }
 
 						if(remote_found == true || ID_found == 0)							// if NG
@@ -357,7 +357,7 @@ namespace CableProwler
             // memoryImage keeps the 320 x 240 capture; the print page handler redraws from it, so
             // it must be set before printing starts.
             if (memoryImage != null) memoryImage.Dispose();
-            memoryImage = (Bitmap)tracedImage.Clone(rect, tracedImage.PixelFormat);
+            memoryImage = tracedImage.Clone(rect, tracedImage.PixelFormat);
             g.Dispose();
             tracedImage.Dispose();
 
@@ -502,7 +502,7 @@ namespace CableProwler
                     sendDataBuffer[0] = 2;   //0 is program version, 1 is update firmware, 2 is run flash bootloader, 3 is setUpPUA, 4 is writeLog
                     WriteToUSB(sendDataBuffer);
 
-                    updateStatusLog(Please_wait[(int)Language]);
+                    updateStatusLog(Please_wait[Language]);
 
                     // After the jump command the device re-enumerates as the bootloader;
                     // Waiting_for_bootloader makes the DeviceAttached handler start Do_Update when
@@ -531,7 +531,7 @@ namespace CableProwler
                     {
                         System.Console.WriteLine("no cp driver found");
                         enableButtons();
-                        MessageBox.Show("Please wait for" + Cable_Prowler[(int)Language] + "drivers to install.");
+                        MessageBox.Show("Please wait for" + Cable_Prowler[Language] + "drivers to install.");
                     }
                     else if (GetBootloaderHidDevice())
                     {
@@ -562,7 +562,7 @@ namespace CableProwler
                         }
                         else
                         {
-                            MessageBox.Show(No_Cable_Prowler_Detected[(int)Language]);
+                            MessageBox.Show(No_Cable_Prowler_Detected[Language]);
                         }
                         // Buttons are enabled here only on the failure path; on the other paths
                         // they stay disabled until Do_Update or a driver message enables them.
@@ -592,7 +592,7 @@ namespace CableProwler
 				if (BootloaderHIDDevice != null)
 				{
 					found = true;
-					toolStripStatusLabel1.Text = Cable_Prowler_Bootloader_Attached[(int)Language];
+					toolStripStatusLabel1.Text = Cable_Prowler_Bootloader_Attached[Language];
 					// Finding the bootloader here also marks the update as pending, so a later
 					// attach event will call Do_Update.
 					Waiting_for_bootloader = true;
@@ -603,7 +603,7 @@ namespace CableProwler
 				}
 			}
 			catch {
-				MessageBox.Show(Cable_Prowler_not_connected_or_not_in_update_mode[(int)Language]);
+				MessageBox.Show(Cable_Prowler_not_connected_or_not_in_update_mode[Language]);
 			}
 			return found;
 		}
@@ -614,7 +614,7 @@ namespace CableProwler
         {
             // The device is detached on purpose while it is in update mode, so the status text
             // reports that the bootloader was removed.
-            if(!myDeviceDetected)toolStripStatusLabel1.Text = Cable_Prowler_Bootloader_removed[(int)Language];  
+            if(!myDeviceDetected)toolStripStatusLabel1.Text = Cable_Prowler_Bootloader_removed[Language];  
             // myDeviceDetected is false when device is put in bootloader mode and we have to detach to update.
         }
 		
@@ -642,7 +642,7 @@ namespace CableProwler
                         return;
                     }
                 }
-                toolStripStatusLabel1.Text = Cable_Prowler_Bootloader_Attached[(int)Language]; 
+                toolStripStatusLabel1.Text = Cable_Prowler_Bootloader_Attached[Language]; 
 				// Do_Update runs here only if a download was asked for and the device then
 				// re-enumerated as the bootloader.
 				if (Waiting_for_bootloader) Do_Update();
@@ -733,7 +733,7 @@ namespace CableProwler
                     DateTime now = DateTime.Now;
                     String date = now.ToString();
 
-                    textBox_StatusLog.Text += Cable_Prowler_Update_Started_at[(int)Language] + date + "\r\n";
+                    textBox_StatusLog.Text += Cable_Prowler_Update_Started_at[Language] + date + "\r\n";
                     textBox_StatusLog.SelectionStart = textBox_StatusLog.Text.Length;
                     textBox_StatusLog.ScrollToCaret();
 
@@ -758,7 +758,7 @@ namespace CableProwler
                     if (result == ReturnCodes.CYRET_SUCCESS)
                     {
                         date = now.ToString();
-                        textBox_StatusLog.Text += Cable_Prowler_Update_Success_Finished_at[(int)Language] + date + "\r\n";
+                        textBox_StatusLog.Text += Cable_Prowler_Update_Success_Finished_at[Language] + date + "\r\n";
                         textBox_StatusLog.SelectionStart = textBox_StatusLog.Text.Length;
                         textBox_StatusLog.ScrollToCaret();
 
@@ -773,25 +773,25 @@ namespace CableProwler
                         // of the device-mismatch check.
                         if (0x2000 == ((int)result & 0x2000))
                         {
-                            textBox_StatusLog.Text += It_may_be_necessary[(int)Language];
+                            textBox_StatusLog.Text += It_may_be_necessary[Language];
                             textBox_StatusLog.SelectionStart = textBox_StatusLog.Text.Length;
                             textBox_StatusLog.ScrollToCaret();
                             
-                            MessageBox.Show(Program_failed_Communication_Error[(int)Language]);
+                            MessageBox.Show(Program_failed_Communication_Error[Language]);
                         }
                         else if (result == ReturnCodes.CYRET_ERR_DEVICE )
                         {
-                            textBox_StatusLog.Text += Firmware_missmatch_with_Cable_Prowler_type[(int)Language];
+                            textBox_StatusLog.Text += Firmware_missmatch_with_Cable_Prowler_type[Language];
                             textBox_StatusLog.SelectionStart = textBox_StatusLog.Text.Length;
                             textBox_StatusLog.ScrollToCaret();
-                            MessageBox.Show(Firmware_missmatch_with_Cable_Prowler_type[(int)Language]);
+                            MessageBox.Show(Firmware_missmatch_with_Cable_Prowler_type[Language]);
                         }
                         else
                         {
-                            textBox_StatusLog.Text += It_may_be_necessary[(int)Language];
+                            textBox_StatusLog.Text += It_may_be_necessary[Language];
                             textBox_StatusLog.SelectionStart = textBox_StatusLog.Text.Length;
                             textBox_StatusLog.ScrollToCaret();
-                            MessageBox.Show(Program_failed[(int)Language] + result.ToString());
+                            MessageBox.Show(Program_failed[Language] + result.ToString());
                         }
                         progressBarProgress = 0;
                         progressBar1.Value = 0;
@@ -803,13 +803,13 @@ namespace CableProwler
                     }
                 }
                 else {
-                    MessageBox.Show(Cable_Prowler_not_connected_or_not_in_update_mode[(int)Language]);
+                    MessageBox.Show(Cable_Prowler_not_connected_or_not_in_update_mode[Language]);
                 }
                 // The wait flag is cleared whatever the result, so a later bootloader attach does
                 // not start programming again.
                 Waiting_for_bootloader = false;
             }
-            else { MessageBox.Show(No_programming_file_chosen[(int)Language]); }
+            else { MessageBox.Show(No_programming_file_chosen[Language]); }
             enableButtons();
         }
 
@@ -852,7 +852,7 @@ namespace CableProwler
             g.DrawLine(myPen5, 1, 1, 1, 217);
             g.DrawLine(myPen5, 319, 1, 319, 217);
             if (memoryImage != null) memoryImage.Dispose();
-            memoryImage = (Bitmap)tracedImage.Clone(rect, tracedImage.PixelFormat);
+            memoryImage = tracedImage.Clone(rect, tracedImage.PixelFormat);
             g.Dispose();
             tracedImage.Dispose();
 
@@ -1016,34 +1016,34 @@ namespace CableProwler
         {
             initializeProwlerText();
 
-            groupBox1.Text = Cable_Prowler[(int)Language];
-            label3.Text = Test_Name[(int)Language];
-            groupBox3.Text = Cable_Prowler_Firmware_Update[(int)Language]; 
-            label2.Text = Test_Results[(int)Language];
-            label4.Text = Status_Log[(int)Language];
-            groupBox1.Text = Disk_File_Loaded[(int)Language];
+            groupBox1.Text = Cable_Prowler[Language];
+            label3.Text = Test_Name[Language];
+            groupBox3.Text = Cable_Prowler_Firmware_Update[Language]; 
+            label2.Text = Test_Results[Language];
+            label4.Text = Status_Log[Language];
+            groupBox1.Text = Disk_File_Loaded[Language];
  
-            ReadFromCableProwler.Text = Read_Cable_Prowler[(int)Language]; 
-            WriteToCableProwler.Text = Write_Cable_Prowler[(int)Language];
-            Delete_Test.Text = Delete_Selected_Tests[(int)Language];
-            Delete_All_Tests.Text = DeleteAllTests[(int)Language];
-            Load_File.Text = LoadFile[(int)Language];
-            Begin_Download.Text = BeginDownload[(int)Language]; 
+            ReadFromCableProwler.Text = Read_Cable_Prowler[Language]; 
+            WriteToCableProwler.Text = Write_Cable_Prowler[Language];
+            Delete_Test.Text = Delete_Selected_Tests[Language];
+            Delete_All_Tests.Text = DeleteAllTests[Language];
+            Load_File.Text = LoadFile[Language];
+            Begin_Download.Text = BeginDownload[Language]; 
 
-            this.Text = Cable_Prowler_Controller[(int)Language];
-            helpToolStripMenuItem.Text = Help[(int)Language];
+            this.Text = Cable_Prowler_Controller[Language];
+            helpToolStripMenuItem.Text = Help[Language];
  
-            fileToolStripMenuItem.Text = File_menu[(int)Language];
-            aboutToolStripMenuItem.Text = About[(int)Language];
-            languageToolStripMenuItem.Text = Language_Message[(int)Language];
-            openFileToolStripMenuItem.Text = Open_File[(int)Language];
-            saveFileToolStripMenuItem.Text = Save_File[(int)Language];
-            printToolStripMenuItem.Text = Save_image[(int)Language];
-            printFileToolStripMenuItem.Text = Print_image[(int)Language];
-            savePDFToolStripMenuItem.Text = Create_Report_Pdf[(int)Language];
-            createCSVReportToolStripMenuItem.Text = Create_CSV_Report[(int)Language];
+            fileToolStripMenuItem.Text = File_menu[Language];
+            aboutToolStripMenuItem.Text = About[Language];
+            languageToolStripMenuItem.Text = Language_Message[Language];
+            openFileToolStripMenuItem.Text = Open_File[Language];
+            saveFileToolStripMenuItem.Text = Save_File[Language];
+            printToolStripMenuItem.Text = Save_image[Language];
+            printFileToolStripMenuItem.Text = Print_image[Language];
+            savePDFToolStripMenuItem.Text = Create_Report_Pdf[Language];
+            createCSVReportToolStripMenuItem.Text = Create_CSV_Report[Language];
 
-            groupBox3.Text = firmware_update_groupbox[(int)Language];
+            groupBox3.Text = firmware_update_groupbox[Language];
 
 
         }

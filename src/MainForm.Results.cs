@@ -137,7 +137,7 @@ namespace CableProwler
             string fileName = ResultsFile;
             if (!atExit)
             {
-                saveFileDialog1.Title = Save_File[(int)Language];
+                saveFileDialog1.Title = Save_File[Language];
                 saveFileDialog1.Filter = ResultsFilter;
                 if (saveFileDialog1.ShowDialog() != DialogResult.OK) return;
                 fileName = saveFileDialog1.FileName;
@@ -148,7 +148,7 @@ namespace CableProwler
 
         private void openFileToolStripMenuItem_Click(object sender, EventArgs e)
         {
-            openFileDialog1.Title = Open_File[(int)Language];
+            openFileDialog1.Title = Open_File[Language];
             openFileDialog1.FileName = "";
             openFileDialog1.Filter = ResultsFilter;
             if (openFileDialog1.ShowDialog() == DialogResult.OK)

@@ -270,30 +270,30 @@ namespace CableProwler
 
             // The rule at Y+37 sits under the title row, and the rule at Y+134 sits just above the
             // first label row at Y+136.
-            graphicsObj.DrawLine(myPen1, (int)X, (int)Y + 134, (int)X + 320, (int)Y + 134);
-            graphicsObj.DrawLine(myPen1, (int)X, (int)Y + 37, (int)X + 320, (int)Y + 37);
+            graphicsObj.DrawLine(myPen1, X, Y + 134, X + 320, Y + 134);
+            graphicsObj.DrawLine(myPen1, X, Y + 37, X + 320, Y + 37);
 
             graphicsObj.DrawImageUnscaledAndClipped(CoaxMedium, CoaxMediumRectangle);
 
-            graphicsObj.DrawString("Coax", myFont, myBrushOrange, (float)(X + 5), (float)(Y + 136));
+            graphicsObj.DrawString("Coax", myFont, myBrushOrange, X + 5, Y + 136);
 
-            DisplayString1 = string.Format("{1} {0:f1} %", Coax_NVP * 100, VOP[(int)Language]);
-            graphicsObj.DrawString(DisplayString1, myFont, myBrushBlack, (float)(X + 215), (float)(Y + 111));
+            DisplayString1 = string.Format("{1} {0:f1} %", Coax_NVP * 100, VOP[Language]);
+            graphicsObj.DrawString(DisplayString1, myFont, myBrushBlack, X + 215, Y + 111);
             graphicsObj.DrawImageUnscaledAndClipped(BlueUPdownArrows, UPdownArrowsRectangle);
 
             // The 320×24 bar at Y+216 is split by lines at 80, 160 and 240 into four 80 px
             // soft-key slots. "PoE" sits 25 px right of the Network icon, here at X+10 and X+35;
             // the home screen keeps the same 25 px gap at X+90 and X+115.
-            graphicsObj.FillRectangle(myBrushDarkRoyalBlue, (int)X, (int)Y + 216, 320, 24);
-            graphicsObj.DrawImageUnscaled(PhoneWhite, (int)X + 100, (int)Y + 220);
-            graphicsObj.DrawImageUnscaled(NetworkWhite, (int)X + 10, (int)Y + 220);
-            graphicsObj.DrawImageUnscaled(Loopwhite, (int)X + 188, (int)Y + 220);
-            graphicsObj.DrawImageUnscaled(SaveYellow, (int)X + 270, (int)Y + 220);
-            graphicsObj.DrawLine(myPen2, (int)X + 80, (int)Y + 216, (int)X + 80, (int)Y + 240);
-            graphicsObj.DrawLine(myPen2, (int)X + 160, (int)Y + 216, (int)X + 160, (int)Y + 240);
-            graphicsObj.DrawLine(myPen2, (int)X + 240, (int)Y + 216, (int)X + 240, (int)Y + 240);
+            graphicsObj.FillRectangle(myBrushDarkRoyalBlue, X, Y + 216, 320, 24);
+            graphicsObj.DrawImageUnscaled(PhoneWhite, X + 100, Y + 220);
+            graphicsObj.DrawImageUnscaled(NetworkWhite, X + 10, Y + 220);
+            graphicsObj.DrawImageUnscaled(Loopwhite, X + 188, Y + 220);
+            graphicsObj.DrawImageUnscaled(SaveYellow, X + 270, Y + 220);
+            graphicsObj.DrawLine(myPen2, X + 80, Y + 216, X + 80, Y + 240);
+            graphicsObj.DrawLine(myPen2, X + 160, Y + 216, X + 160, Y + 240);
+            graphicsObj.DrawLine(myPen2, X + 240, Y + 216, X + 240, Y + 240);
 
-            graphicsObj.DrawString("PoE", myFont, myBrushWhite, (float)(X + 35), (float)(Y + 219));
+            graphicsObj.DrawString("PoE", myFont, myBrushWhite, X + 35, Y + 219);
         }
 
 
@@ -307,7 +307,7 @@ namespace CableProwler
             if (ID_found == 0) DisplayString1 = string.Format("");
             else DisplayString1 = string.Format("ID- {0}", ID_found);
 
-            graphicsObj.DrawString(DisplayString1, myFont, myBrushBlack, (float)(X + 180), (float)(Y + 90));
+            graphicsObj.DrawString(DisplayString1, myFont, myBrushBlack, X + 180, Y + 90);
         }
 
 
@@ -318,7 +318,7 @@ namespace CableProwler
             if ((pair_short & 0x01) != 0)
             {
                 graphicsObj.DrawLine(myPenRed, X + 96, Y + 59, X + 100, Y + 62);
-                graphicsObj.DrawString(Short[(int)Language], myFont, myBrushRed, (float)(X + 270), (float)(Y + 136));
+                graphicsObj.DrawString(Short[Language], myFont, myBrushRed, X + 270, Y + 136);
             }
         }
 
@@ -326,7 +326,7 @@ namespace CableProwler
         void Display_Bad(ref Graphics graphicsObj)
         {
             graphicsObj.DrawImageUnscaledAndClipped(Xmark, FailRectangle);
-            graphicsObj.DrawString(FAIL[(int)Language], myFont, myBrushRed, (float)(X + 180), (float)(Y + 70));
+            graphicsObj.DrawString(FAIL[Language], myFont, myBrushRed, X + 180, Y + 70);
         }
 
         /// <summary>
@@ -338,7 +338,7 @@ namespace CableProwler
             clear_middle_screen(ref graphicsObj);
 
             graphicsObj.DrawImageUnscaledAndClipped(Warning, WarningRectangle);
-            graphicsObj.DrawString("Voltage Detected", myFont, myBrushRed, (float)(X + 90), (float)(Y + 9));
+            graphicsObj.DrawString("Voltage Detected", myFont, myBrushRed, X + 90, Y + 9);
         }
 
 
@@ -352,15 +352,15 @@ namespace CableProwler
                 graphicsObj.DrawImageUnscaledAndClipped(checkmark, PassRectangle);
                 if (crossover)
                 {
-                    graphicsObj.DrawString("Xover", myFont, myBrushDarkGreen, (float)(X + 180), (float)(Y + 70));
+                    graphicsObj.DrawString("Xover", myFont, myBrushDarkGreen, X + 180, Y + 70);
                 }
                 else
-                    graphicsObj.DrawString(PASS[(int)Language], myFont, myBrushDarkGreen, (float)(X + 180), (float)(Y + 70));
+                    graphicsObj.DrawString(PASS[Language], myFont, myBrushDarkGreen, X + 180, Y + 70);
             }
             else
             {
                 graphicsObj.DrawImageUnscaledAndClipped(checkmarkorange, PassRectangle);
-                graphicsObj.DrawString(PASS[(int)Language], myFont, myBrushOrange, (float)(X + 180), (float)(Y + 70));
+                graphicsObj.DrawString(PASS[Language], myFont, myBrushOrange, X + 180, Y + 70);
             }
         }
 
@@ -370,27 +370,27 @@ namespace CableProwler
         {
             graphicsObj.DrawImageUnscaledAndClipped(PhoneBlack, PhoneBlackRectangle);
 
-            graphicsObj.DrawLine(myPen1, (int)X, (int)Y + 134, (int)X + 320, (int)Y + 134);
-            graphicsObj.DrawLine(myPen1, (int)X, (int)Y + 37, (int)X + 320, (int)Y + 37);
+            graphicsObj.DrawLine(myPen1, X, Y + 134, X + 320, Y + 134);
+            graphicsObj.DrawLine(myPen1, X, Y + 37, X + 320, Y + 37);
 
-            graphicsObj.DrawString(Pair_1_6[(int)Language], myFont, myBrushDarkGreen, (float)(X + 5), (float)(Y + 136));
-            graphicsObj.DrawString(Pair_2_5[(int)Language], myFont, myBrushOrange, (float)(X + 5), (float)(Y + 156));
-            graphicsObj.DrawString(Pair_3_4[(int)Language], myFont, myBrushDarkBlue, (float)(X + 5), (float)(Y + 176));
+            graphicsObj.DrawString(Pair_1_6[Language], myFont, myBrushDarkGreen, X + 5, Y + 136);
+            graphicsObj.DrawString(Pair_2_5[Language], myFont, myBrushOrange, X + 5, Y + 156);
+            graphicsObj.DrawString(Pair_3_4[Language], myFont, myBrushDarkBlue, X + 5, Y + 176);
 
-            DisplayString1 = string.Format("{1} {0:f1} %", RJ45_NVP * 100, VOP[(int)Language]);
-            graphicsObj.DrawString(DisplayString1, myFont, myBrushBlack, (float)(X + 215), (float)(Y + 111));
+            DisplayString1 = string.Format("{1} {0:f1} %", RJ45_NVP * 100, VOP[Language]);
+            graphicsObj.DrawString(DisplayString1, myFont, myBrushBlack, X + 215, Y + 111);
             graphicsObj.DrawImageUnscaledAndClipped(BlueUPdownArrows, UPdownArrowsRectangle);
 
-            graphicsObj.FillRectangle(myBrushDarkRoyalBlue, (int)X, (int)Y + 216, 320, 24);
-            graphicsObj.DrawImageUnscaled(RJ45white, (int)X + 110, (int)Y + 220);
-            graphicsObj.DrawImageUnscaled(NetworkWhite, (int)X + 10, (int)Y + 220);
-            graphicsObj.DrawImageUnscaled(Loopwhite, (int)X + 188, (int)Y + 220);
-            graphicsObj.DrawImageUnscaled(SaveYellow, (int)X + 270, (int)Y + 220);
-            graphicsObj.DrawLine(myPen2, (int)X + 80, (int)Y + 216, (int)X + 80, (int)Y + 240);
-            graphicsObj.DrawLine(myPen2, (int)X + 160, (int)Y + 216, (int)X + 160, (int)Y + 240);
-            graphicsObj.DrawLine(myPen2, (int)X + 240, (int)Y + 216, (int)X + 240, (int)Y + 240);
+            graphicsObj.FillRectangle(myBrushDarkRoyalBlue, X, Y + 216, 320, 24);
+            graphicsObj.DrawImageUnscaled(RJ45white, X + 110, Y + 220);
+            graphicsObj.DrawImageUnscaled(NetworkWhite, X + 10, Y + 220);
+            graphicsObj.DrawImageUnscaled(Loopwhite, X + 188, Y + 220);
+            graphicsObj.DrawImageUnscaled(SaveYellow, X + 270, Y + 220);
+            graphicsObj.DrawLine(myPen2, X + 80, Y + 216, X + 80, Y + 240);
+            graphicsObj.DrawLine(myPen2, X + 160, Y + 216, X + 160, Y + 240);
+            graphicsObj.DrawLine(myPen2, X + 240, Y + 216, X + 240, Y + 240);
 
-            graphicsObj.DrawString("PoE", myFont, myBrushWhite, (float)(X + 35), (float)(Y + 219));
+            graphicsObj.DrawString("PoE", myFont, myBrushWhite, X + 35, Y + 219);
         }
 
 
@@ -405,70 +405,70 @@ namespace CableProwler
 
 
 
-            graphicsObj.DrawLine(myPen1, (int)X, (int)Y + 37, (int)X + 320, (int)Y + 37);
+            graphicsObj.DrawLine(myPen1, X, Y + 37, X + 320, Y + 37);
             graphicsObj.DrawImageUnscaledAndClipped(BlueLeftRightArrows, BlueLeftRightArrowsRectangle);
             graphicsObj.DrawImageUnscaledAndClipped(carriagereturn, carriagereturnRectangle);
 
 
-            graphicsObj.DrawRectangle(myPen3, (int)X + 5, (int)Y + 45, 91, 136);
-            graphicsObj.FillRectangle(myBrushDarkRoyalBlue, (int)X, (int)Y + 216, 320, 24);
+            graphicsObj.DrawRectangle(myPen3, X + 5, Y + 45, 91, 136);
+            graphicsObj.FillRectangle(myBrushDarkRoyalBlue, X, Y + 216, 320, 24);
     
-            graphicsObj.DrawImageUnscaled(CableTestWhite, (int)X + 10, (int)Y + 220);
-            graphicsObj.DrawImageUnscaled(NetworkWhite, (int)X + 90, (int)Y + 220);
-            graphicsObj.DrawImageUnscaled(ToneWhite, (int)X + 188, (int)Y + 220);
-            graphicsObj.DrawImageUnscaled(SetupWhite, (int)X + 270, (int)Y + 220);
-            graphicsObj.DrawLine(myPen2, (int)X + 80, (int)Y + 216, (int)X + 80, (int)Y + 240);
-            graphicsObj.DrawLine(myPen2, (int)X + 160, (int)Y + 216, (int)X + 160, (int)Y + 240);
-            graphicsObj.DrawLine(myPen2, (int)X + 240, (int)Y + 216, (int)X + 240, (int)Y + 240);
+            graphicsObj.DrawImageUnscaled(CableTestWhite, X + 10, Y + 220);
+            graphicsObj.DrawImageUnscaled(NetworkWhite, X + 90, Y + 220);
+            graphicsObj.DrawImageUnscaled(ToneWhite, X + 188, Y + 220);
+            graphicsObj.DrawImageUnscaled(SetupWhite, X + 270, Y + 220);
+            graphicsObj.DrawLine(myPen2, X + 80, Y + 216, X + 80, Y + 240);
+            graphicsObj.DrawLine(myPen2, X + 160, Y + 216, X + 160, Y + 240);
+            graphicsObj.DrawLine(myPen2, X + 240, Y + 216, X + 240, Y + 240);
 
-            graphicsObj.DrawString("PoE", myFont, myBrushWhite, (float)(X + 115), (float)(Y + 219));
+            graphicsObj.DrawString("PoE", myFont, myBrushWhite, X + 115, Y + 219);
         }
 
         void Init_cable_screen(ref Graphics graphicsObj)
         {
             graphicsObj.DrawImageUnscaledAndClipped(RJ45Black, RJ45BlackRectangle);
 
-            graphicsObj.DrawLine(myPen1, (int)X, (int)Y + 134, (int)X + 320, (int)Y + 134);
-            graphicsObj.DrawLine(myPen1, (int)X, (int)Y + 37, (int)X + 320, (int)Y + 37);
+            graphicsObj.DrawLine(myPen1, X, Y + 134, X + 320, Y + 134);
+            graphicsObj.DrawLine(myPen1, X, Y + 37, X + 320, Y + 37);
 
-            if (Wire_Type) graphicsObj.DrawString("T568B", myFont, myBrushBlack, (float)(X + 30), (float)(Y + 9));
-            else graphicsObj.DrawString("T568A", myFont, myBrushBlack, (float)(X + 30), (float)(Y + 9));
+            if (Wire_Type) graphicsObj.DrawString("T568B", myFont, myBrushBlack, X + 30, Y + 9);
+            else graphicsObj.DrawString("T568A", myFont, myBrushBlack, X + 30, Y + 9);
 
             // T568B puts the orange pair on pins 1-2 and the green pair on 3-6, and T568A swaps
             // those two colours. Pairs 4-5 (blue) and 7-8 (brown) are the same in both. Rows
             // 136/156/176/196 must match the rows display_splits uses for each pair.
             if (Wire_Type)
             {
-                graphicsObj.DrawString(Pair_1_2[(int)Language], myFont, myBrushOrange, (float)(X + 5), (float)(Y + 136));
-                graphicsObj.DrawString(Pair_3_6[(int)Language], myFont, myBrushDarkGreen, (float)(X + 5), (float)(Y + 156));
+                graphicsObj.DrawString(Pair_1_2[Language], myFont, myBrushOrange, X + 5, Y + 136);
+                graphicsObj.DrawString(Pair_3_6[Language], myFont, myBrushDarkGreen, X + 5, Y + 156);
             }
             else
             {
-                graphicsObj.DrawString(Pair_1_2[(int)Language], myFont, myBrushDarkGreen, (float)(X + 5), (float)(Y + 136));
-                graphicsObj.DrawString(Pair_3_6[(int)Language], myFont, myBrushOrange, (float)(X + 5), (float)(Y + 156));
+                graphicsObj.DrawString(Pair_1_2[Language], myFont, myBrushDarkGreen, X + 5, Y + 136);
+                graphicsObj.DrawString(Pair_3_6[Language], myFont, myBrushOrange, X + 5, Y + 156);
             }
 
-            graphicsObj.DrawString(Pair_4_5[(int)Language], myFont, myBrushDarkBlue, (float)(X + 5), (float)(Y + 176));
-            graphicsObj.DrawString(Pair_7_8[(int)Language], myFont, myBrushBrown, (float)(X + 5), (float)(Y + 196));
+            graphicsObj.DrawString(Pair_4_5[Language], myFont, myBrushDarkBlue, X + 5, Y + 176);
+            graphicsObj.DrawString(Pair_7_8[Language], myFont, myBrushBrown, X + 5, Y + 196);
 
             // Arguments here are label then value, while the voice and coax screens pass them
             // reversed with "{1} {0}"; the output is the same. For example, an NVP of 0.695 shows
             // as the label followed by "69.5 %". string.Format without a provider uses the current
             // culture, so the decimal separator can be a comma.
-            DisplayString1 = string.Format("{0} {1:f1} %", VOP[(int)Language], RJ45_NVP * 100);
-            graphicsObj.DrawString(DisplayString1, myFont, myBrushBlack, (float)(X + 215), (float)(Y + 111));
+            DisplayString1 = string.Format("{0} {1:f1} %", VOP[Language], RJ45_NVP * 100);
+            graphicsObj.DrawString(DisplayString1, myFont, myBrushBlack, X + 215, Y + 111);
             graphicsObj.DrawImageUnscaledAndClipped(BlueUPdownArrows, UPdownArrowsRectangle);
 
-            graphicsObj.FillRectangle(myBrushDarkRoyalBlue, (int)X, (int)Y + 216, 320, 24);
-            graphicsObj.DrawImageUnscaled(CoaxWhite, (int)X + 100, (int)Y + 220);
-            graphicsObj.DrawImageUnscaled(NetworkWhite, (int)X + 10, (int)Y + 220);
-            graphicsObj.DrawImageUnscaled(Loopwhite, (int)X + 188, (int)Y + 220);
-            graphicsObj.DrawImageUnscaled(SaveYellow, (int)X + 270, (int)Y + 220);
-            graphicsObj.DrawLine(myPen2, (int)X + 80, (int)Y + 216, (int)X + 80, (int)Y + 240);
-            graphicsObj.DrawLine(myPen2, (int)X + 160, (int)Y + 216, (int)X + 160, (int)Y + 240);
-            graphicsObj.DrawLine(myPen2, (int)X + 240, (int)Y + 216, (int)X + 240, (int)Y + 240);
+            graphicsObj.FillRectangle(myBrushDarkRoyalBlue, X, Y + 216, 320, 24);
+            graphicsObj.DrawImageUnscaled(CoaxWhite, X + 100, Y + 220);
+            graphicsObj.DrawImageUnscaled(NetworkWhite, X + 10, Y + 220);
+            graphicsObj.DrawImageUnscaled(Loopwhite, X + 188, Y + 220);
+            graphicsObj.DrawImageUnscaled(SaveYellow, X + 270, Y + 220);
+            graphicsObj.DrawLine(myPen2, X + 80, Y + 216, X + 80, Y + 240);
+            graphicsObj.DrawLine(myPen2, X + 160, Y + 216, X + 160, Y + 240);
+            graphicsObj.DrawLine(myPen2, X + 240, Y + 216, X + 240, Y + 240);
 
-            graphicsObj.DrawString("PoE", myFont, myBrushWhite, (float)(X + 35), (float)(Y + 219));
+            graphicsObj.DrawString("PoE", myFont, myBrushWhite, X + 35, Y + 219);
         }
         
 
@@ -488,17 +488,17 @@ namespace CableProwler
                     // means Split_wire[1] == 7 and Split_wire[6] == 2.
                     if (Split_wire[1] != 7 || Split_wire[6] != 2)
                     {
-                        graphicsObj.DrawString(Split[(int)Language], myFont, myBrushRed, (float)(X + 260), (float)(Y + 136));
+                        graphicsObj.DrawString(Split[Language], myFont, myBrushRed, X + 260, Y + 136);
                     }
 
                     if (Split_wire[2] != 6 || Split_wire[5] != 3)
                     {
-                        graphicsObj.DrawString(Split[(int)Language], myFont, myBrushRed, (float)(X + 260), (float)(Y + 156));
+                        graphicsObj.DrawString(Split[Language], myFont, myBrushRed, X + 260, Y + 156);
                     }
 
                     if (Split_wire[3] != 5 || Split_wire[4] != 4)
                     {
-                        graphicsObj.DrawString(Split[(int)Language], myFont, myBrushRed, (float)(X + 260), (float)(Y + 176));
+                        graphicsObj.DrawString(Split[Language], myFont, myBrushRed, X + 260, Y + 176);
                     }
                 }
                 else
@@ -510,17 +510,17 @@ namespace CableProwler
                     // instead.
                     if ((Split_wire[1] != 7 || Split_wire[6] != 2) && x_val[1] == Rposx[1] && x_val[6] == Rposx[2])
                     {
-                        graphicsObj.DrawString(Split[(int)Language], myFont, myBrushRed, (float)(X + 260), (float)(Y + 136));
+                        graphicsObj.DrawString(Split[Language], myFont, myBrushRed, X + 260, Y + 136);
                     }
 
                     if ((Split_wire[2] != 6 || Split_wire[5] != 3) && x_val[2] == Rposx[3] && x_val[5] == Rposx[6])
                     {
-                        graphicsObj.DrawString(Split[(int)Language], myFont, myBrushRed, (float)(X + 260), (float)(Y + 156));
+                        graphicsObj.DrawString(Split[Language], myFont, myBrushRed, X + 260, Y + 156);
                     }
 
                     if ((Split_wire[3] != 5 || Split_wire[4] != 4) && x_val[3] == Rposx[4] && x_val[4] == Rposx[5])
                     {
-                        graphicsObj.DrawString(Split[(int)Language], myFont, myBrushRed, (float)(X + 260), (float)(Y + 176));
+                        graphicsObj.DrawString(Split[Language], myFont, myBrushRed, X + 260, Y + 176);
                     }
                 }
             }
@@ -533,44 +533,44 @@ namespace CableProwler
                     // pair's row, so a one-sided fault is still reported.
                     if (Split_wire[0] != 2 || Split_wire[1] != 1)
                     {
-                        graphicsObj.DrawString(Split[(int)Language], myFont, myBrushRed, (float)(X + 260), (float)(Y + 136));
+                        graphicsObj.DrawString(Split[Language], myFont, myBrushRed, X + 260, Y + 136);
                     }
 
                     if (Split_wire[2] != 6 || Split_wire[5] != 3)
                     {
-                        graphicsObj.DrawString(Split[(int)Language], myFont, myBrushRed, (float)(X + 260), (float)(Y + 156));
+                        graphicsObj.DrawString(Split[Language], myFont, myBrushRed, X + 260, Y + 156);
                     }
 
                     if (Split_wire[3] != 5 || Split_wire[4] != 4)
                     {
-                        graphicsObj.DrawString(Split[(int)Language], myFont, myBrushRed, (float)(X + 260), (float)(Y + 176));
+                        graphicsObj.DrawString(Split[Language], myFont, myBrushRed, X + 260, Y + 176);
                     }
 
                     if (Split_wire[6] != 8 || Split_wire[7] != 7)
                     {
-                        graphicsObj.DrawString(Split[(int)Language], myFont, myBrushRed, (float)(X + 260), (float)(Y + 196));
+                        graphicsObj.DrawString(Split[Language], myFont, myBrushRed, X + 260, Y + 196);
                     }
                 }
                 else
                 {
                     if ((Split_wire[0] != 2 || Split_wire[1] != 1) && x_val[0] == Rposx[1] && x_val[1] == Rposx[2])
                     {
-                        graphicsObj.DrawString(Split[(int)Language], myFont, myBrushRed, (float)(X + 260), (float)(Y + 136));
+                        graphicsObj.DrawString(Split[Language], myFont, myBrushRed, X + 260, Y + 136);
                     }
 
                     if ((Split_wire[2] != 6 || Split_wire[5] != 3) && x_val[2] == Rposx[3] && x_val[5] == Rposx[6])
                     {
-                        graphicsObj.DrawString(Split[(int)Language], myFont, myBrushRed, (float)(X + 260), (float)(Y + 156));
+                        graphicsObj.DrawString(Split[Language], myFont, myBrushRed, X + 260, Y + 156);
                     }
 
                     if ((Split_wire[3] != 5 || Split_wire[4] != 4) && x_val[3] == Rposx[4] && x_val[4] == Rposx[5])
                     {
-                        graphicsObj.DrawString(Split[(int)Language], myFont, myBrushRed, (float)(X + 260), (float)(Y + 176));
+                        graphicsObj.DrawString(Split[Language], myFont, myBrushRed, X + 260, Y + 176);
                     }
 
                     if ((Split_wire[6] != 8 || Split_wire[7] != 7) && x_val[6] == Rposx[7] && x_val[7] == Rposx[8])
                     {
-                        graphicsObj.DrawString(Split[(int)Language], myFont, myBrushRed, (float)(X + 260), (float)(Y + 196));
+                        graphicsObj.DrawString(Split[Language], myFont, myBrushRed, X + 260, Y + 196);
                     }
                 }
             }
@@ -639,8 +639,8 @@ namespace CableProwler
             // The loop below reads Rposx and Bposx, so this call must come before it.
             Setup_split_wire_positions();
 
-            DisplayString1 = string.Format("{0}        {1}", Pairs_Found[(int)Language], No_Remote[(int)Language]);
-            graphicsObj.DrawString(DisplayString1, myFont, myBrushBlack, (float)(X + 10), (float)(Y + 38));
+            DisplayString1 = string.Format("{0}        {1}", Pairs_Found[Language], No_Remote[Language]);
+            graphicsObj.DrawString(DisplayString1, myFont, myBrushBlack, X + 10, Y + 38);
 
             // wires bounds the loop below. In network mode x_val needs at least 8 entries, and
             // Rposx/Bposx need at least 9, because the loop reads slot i + 1.
@@ -653,50 +653,50 @@ namespace CableProwler
             if (!Voice_mode)
             {
                 DisplayString1 = string.Format("{0}", x_val[0] + 1);
-                if (split_number_color(x_val[0] + 1) == 0) graphicsObj.DrawString(DisplayString1, myFont, myBrushBlack, (float)X, (float)(Y + 110));
-                else graphicsObj.DrawString(DisplayString1, myFont, myBrushRed, (float)X, (float)(Y + 110));
+                if (split_number_color(x_val[0] + 1) == 0) graphicsObj.DrawString(DisplayString1, myFont, myBrushBlack, X, Y + 110);
+                else graphicsObj.DrawString(DisplayString1, myFont, myBrushRed, X, Y + 110);
                 DisplayString1 = string.Format("{0}", x_val[1] + 1);
-                if (split_number_color(x_val[1] + 1) == 0) graphicsObj.DrawString(DisplayString1, myFont, myBrushBlack, (float)(X + 15), (float)(Y + 110));
-                else graphicsObj.DrawString(DisplayString1, myFont, myBrushRed, (float)(X + 15), (float)(Y + 110));
+                if (split_number_color(x_val[1] + 1) == 0) graphicsObj.DrawString(DisplayString1, myFont, myBrushBlack, X + 15, Y + 110);
+                else graphicsObj.DrawString(DisplayString1, myFont, myBrushRed, X + 15, Y + 110);
                 DisplayString1 = string.Format("{0}", x_val[2] + 1);
-                if (split_number_color(x_val[2] + 1) == 0) graphicsObj.DrawString(DisplayString1, myFont, myBrushBlack, (float)(X + 35), (float)(Y + 110));
-                else graphicsObj.DrawString(DisplayString1, myFont, myBrushRed, (float)(X + 35), (float)(Y + 110));
+                if (split_number_color(x_val[2] + 1) == 0) graphicsObj.DrawString(DisplayString1, myFont, myBrushBlack, X + 35, Y + 110);
+                else graphicsObj.DrawString(DisplayString1, myFont, myBrushRed, X + 35, Y + 110);
                 DisplayString1 = string.Format("{0}", x_val[3] + 1);
-                if (split_number_color(x_val[3] + 1) == 0) graphicsObj.DrawString(DisplayString1, myFont, myBrushBlack, (float)(X + 50), (float)(Y + 110));
-                else graphicsObj.DrawString(DisplayString1, myFont, myBrushRed, (float)(X + 50), (float)(Y + 110));
+                if (split_number_color(x_val[3] + 1) == 0) graphicsObj.DrawString(DisplayString1, myFont, myBrushBlack, X + 50, Y + 110);
+                else graphicsObj.DrawString(DisplayString1, myFont, myBrushRed, X + 50, Y + 110);
                 DisplayString1 = string.Format("{0}", x_val[4] + 1);
-                if (split_number_color(x_val[4] + 1) == 0) graphicsObj.DrawString(DisplayString1, myFont, myBrushBlack, (float)(X + 70), (float)(Y + 110));
-                else graphicsObj.DrawString(DisplayString1, myFont, myBrushRed, (float)(X + 70), (float)(Y + 110));
+                if (split_number_color(x_val[4] + 1) == 0) graphicsObj.DrawString(DisplayString1, myFont, myBrushBlack, X + 70, Y + 110);
+                else graphicsObj.DrawString(DisplayString1, myFont, myBrushRed, X + 70, Y + 110);
                 DisplayString1 = string.Format("{0}", x_val[5] + 1);
-                if (split_number_color(x_val[5] + 1) == 0) graphicsObj.DrawString(DisplayString1, myFont, myBrushBlack, (float)(X + 85), (float)(Y + 110));
-                else graphicsObj.DrawString(DisplayString1, myFont, myBrushRed, (float)(X + 85), (float)(Y + 110));
+                if (split_number_color(x_val[5] + 1) == 0) graphicsObj.DrawString(DisplayString1, myFont, myBrushBlack, X + 85, Y + 110);
+                else graphicsObj.DrawString(DisplayString1, myFont, myBrushRed, X + 85, Y + 110);
                 DisplayString1 = string.Format("{0}", x_val[6] + 1);
-                if (split_number_color(x_val[6] + 1) == 0) graphicsObj.DrawString(DisplayString1, myFont, myBrushBlack, (float)(X + 105), (float)(Y + 110));
-                else graphicsObj.DrawString(DisplayString1, myFont, myBrushRed, (float)(X + 105), (float)(Y + 110));
+                if (split_number_color(x_val[6] + 1) == 0) graphicsObj.DrawString(DisplayString1, myFont, myBrushBlack, X + 105, Y + 110);
+                else graphicsObj.DrawString(DisplayString1, myFont, myBrushRed, X + 105, Y + 110);
                 DisplayString1 = string.Format("{0}", x_val[7] + 1);
-                if (split_number_color(x_val[7] + 1) == 0) graphicsObj.DrawString(DisplayString1, myFont, myBrushBlack, (float)(X + 120), (float)(Y + 110));
-                else graphicsObj.DrawString(DisplayString1, myFont, myBrushRed, (float)(X + 120), (float)(Y + 110));
+                if (split_number_color(x_val[7] + 1) == 0) graphicsObj.DrawString(DisplayString1, myFont, myBrushBlack, X + 120, Y + 110);
+                else graphicsObj.DrawString(DisplayString1, myFont, myBrushRed, X + 120, Y + 110);
             }
             else
             {
                 DisplayString1 = string.Format("{0}", x_val[0]);
-                if (split_number_color(x_val[0]) == 0) graphicsObj.DrawString(DisplayString1, myFont, myBrushBlack, (float)X, (float)(Y + 110));
-                else graphicsObj.DrawString(DisplayString1, myFont, myBrushRed, (float)X, (float)(Y + 110));
+                if (split_number_color(x_val[0]) == 0) graphicsObj.DrawString(DisplayString1, myFont, myBrushBlack, X, Y + 110);
+                else graphicsObj.DrawString(DisplayString1, myFont, myBrushRed, X, Y + 110);
                 DisplayString1 = string.Format("{0}", x_val[1]);
-                if (split_number_color(x_val[1]) == 0) graphicsObj.DrawString(DisplayString1, myFont, myBrushBlack, (float)(X + 15), (float)(Y + 110));
-                else graphicsObj.DrawString(DisplayString1, myFont, myBrushRed, (float)(X + 15), (float)(Y + 110));
+                if (split_number_color(x_val[1]) == 0) graphicsObj.DrawString(DisplayString1, myFont, myBrushBlack, X + 15, Y + 110);
+                else graphicsObj.DrawString(DisplayString1, myFont, myBrushRed, X + 15, Y + 110);
                 DisplayString1 = string.Format("{0}", x_val[2]);
-                if (split_number_color(x_val[2]) == 0) graphicsObj.DrawString(DisplayString1, myFont, myBrushBlack, (float)(X + 35), (float)(Y + 110));
-                else graphicsObj.DrawString(DisplayString1, myFont, myBrushRed, (float)(X + 35), (float)(Y + 110));
+                if (split_number_color(x_val[2]) == 0) graphicsObj.DrawString(DisplayString1, myFont, myBrushBlack, X + 35, Y + 110);
+                else graphicsObj.DrawString(DisplayString1, myFont, myBrushRed, X + 35, Y + 110);
                 DisplayString1 = string.Format("{0}", x_val[3]);
-                if (split_number_color(x_val[3]) == 0) graphicsObj.DrawString(DisplayString1, myFont, myBrushBlack, (float)(X + 50), (float)(Y + 110));
-                else graphicsObj.DrawString(DisplayString1, myFont, myBrushRed, (float)(X + 50), (float)(Y + 110));
+                if (split_number_color(x_val[3]) == 0) graphicsObj.DrawString(DisplayString1, myFont, myBrushBlack, X + 50, Y + 110);
+                else graphicsObj.DrawString(DisplayString1, myFont, myBrushRed, X + 50, Y + 110);
                 DisplayString1 = string.Format("{0}", x_val[4]);
-                if (split_number_color(x_val[4]) == 0) graphicsObj.DrawString(DisplayString1, myFont, myBrushBlack, (float)(X + 70), (float)(Y + 110));
-                else graphicsObj.DrawString(DisplayString1, myFont, myBrushRed, (float)(X + 70), (float)(Y + 110));
+                if (split_number_color(x_val[4]) == 0) graphicsObj.DrawString(DisplayString1, myFont, myBrushBlack, X + 70, Y + 110);
+                else graphicsObj.DrawString(DisplayString1, myFont, myBrushRed, X + 70, Y + 110);
                 DisplayString1 = string.Format("{0}", x_val[5]);
-                if (split_number_color(x_val[5]) == 0) graphicsObj.DrawString(DisplayString1, myFont, myBrushBlack, (float)(X + 85), (float)(Y + 110));
-                else graphicsObj.DrawString(DisplayString1, myFont, myBrushRed, (float)(X + 85), (float)(Y + 110));
+                if (split_number_color(x_val[5]) == 0) graphicsObj.DrawString(DisplayString1, myFont, myBrushBlack, X + 85, Y + 110);
+                else graphicsObj.DrawString(DisplayString1, myFont, myBrushRed, X + 85, Y + 110);
             }
 
             for (i = 0; i < wires; i++)
@@ -710,7 +710,7 @@ namespace CableProwler
                 }
                 else
                 {
-                    graphicsObj.DrawLine(myPenMulti, X + Rposx[i + 1], Y + 60, X + (short)Bposx[i + 1], Y + 103);
+                    graphicsObj.DrawLine(myPenMulti, X + Rposx[i + 1], Y + 60, X + Bposx[i + 1], Y + 103);
                 }
             }
         }
@@ -726,48 +726,48 @@ namespace CableProwler
             {
                 if (Pair_order)
                 {
-                    graphicsObj.DrawString("1", myFont, myBrushBlack, (float)(X), (float)(Y + 110));
-                    graphicsObj.DrawString("6", myFont, myBrushBlack, (float)(X + 15), (float)(Y + 110));
-                    graphicsObj.DrawString("2", myFont, myBrushBlack, (float)(X + 35), (float)(Y + 110));
-                    graphicsObj.DrawString("5", myFont, myBrushBlack, (float)(X + 50), (float)(Y + 110));
-                    graphicsObj.DrawString("3", myFont, myBrushBlack, (float)(X + 70), (float)(Y + 110));
-                    graphicsObj.DrawString("4", myFont, myBrushBlack, (float)(X + 85), (float)(Y + 110));
+                    graphicsObj.DrawString("1", myFont, myBrushBlack, X, Y + 110);
+                    graphicsObj.DrawString("6", myFont, myBrushBlack, X + 15, Y + 110);
+                    graphicsObj.DrawString("2", myFont, myBrushBlack, X + 35, Y + 110);
+                    graphicsObj.DrawString("5", myFont, myBrushBlack, X + 50, Y + 110);
+                    graphicsObj.DrawString("3", myFont, myBrushBlack, X + 70, Y + 110);
+                    graphicsObj.DrawString("4", myFont, myBrushBlack, X + 85, Y + 110);
                 }
                 else
                 {
-                    graphicsObj.DrawString("1", myFont, myBrushBlack, (float)(X), (float)(Y + 110));
-                    graphicsObj.DrawString("2", myFont, myBrushBlack, (float)(X + 15), (float)(Y + 110));
-                    graphicsObj.DrawString("3", myFont, myBrushBlack, (float)(X + 30), (float)(Y + 110));
-                    graphicsObj.DrawString("4", myFont, myBrushBlack, (float)(X + 45), (float)(Y + 110));
-                    graphicsObj.DrawString("5", myFont, myBrushBlack, (float)(X + 60), (float)(Y + 110));
-                    graphicsObj.DrawString("6", myFont, myBrushBlack, (float)(X + 75), (float)(Y + 110));
+                    graphicsObj.DrawString("1", myFont, myBrushBlack, X, Y + 110);
+                    graphicsObj.DrawString("2", myFont, myBrushBlack, X + 15, Y + 110);
+                    graphicsObj.DrawString("3", myFont, myBrushBlack, X + 30, Y + 110);
+                    graphicsObj.DrawString("4", myFont, myBrushBlack, X + 45, Y + 110);
+                    graphicsObj.DrawString("5", myFont, myBrushBlack, X + 60, Y + 110);
+                    graphicsObj.DrawString("6", myFont, myBrushBlack, X + 75, Y + 110);
                 }
             }
             else
             {
                 if (Pair_order)
                 {
-                    graphicsObj.DrawString("1", myFont, myBrushBlack, (float)(X), (float)(Y + 110));
-                    graphicsObj.DrawString("2", myFont, myBrushBlack, (float)(X + 15), (float)(Y + 110));
-                    graphicsObj.DrawString("3", myFont, myBrushBlack, (float)(X + 35), (float)(Y + 110));
-                    graphicsObj.DrawString("6", myFont, myBrushBlack, (float)(X + 50), (float)(Y + 110));
-                    graphicsObj.DrawString("4", myFont, myBrushBlack, (float)(X + 70), (float)(Y + 110));
-                    graphicsObj.DrawString("5", myFont, myBrushBlack, (float)(X + 85), (float)(Y + 110));
-                    graphicsObj.DrawString("7", myFont, myBrushBlack, (float)(X + 105), (float)(Y + 110));
-                    graphicsObj.DrawString("8", myFont, myBrushBlack, (float)(X + 120), (float)(Y + 110));
-                    graphicsObj.DrawString("S", myFont, myBrushBlack, (float)(X + 140), (float)(Y + 110));
+                    graphicsObj.DrawString("1", myFont, myBrushBlack, X, Y + 110);
+                    graphicsObj.DrawString("2", myFont, myBrushBlack, X + 15, Y + 110);
+                    graphicsObj.DrawString("3", myFont, myBrushBlack, X + 35, Y + 110);
+                    graphicsObj.DrawString("6", myFont, myBrushBlack, X + 50, Y + 110);
+                    graphicsObj.DrawString("4", myFont, myBrushBlack, X + 70, Y + 110);
+                    graphicsObj.DrawString("5", myFont, myBrushBlack, X + 85, Y + 110);
+                    graphicsObj.DrawString("7", myFont, myBrushBlack, X + 105, Y + 110);
+                    graphicsObj.DrawString("8", myFont, myBrushBlack, X + 120, Y + 110);
+                    graphicsObj.DrawString("S", myFont, myBrushBlack, X + 140, Y + 110);
                 }
                 else
                 {
-                    graphicsObj.DrawString("1", myFont, myBrushBlack, (float)(X), (float)(Y + 110));
-                    graphicsObj.DrawString("2", myFont, myBrushBlack, (float)(X + 15), (float)(Y + 110));
-                    graphicsObj.DrawString("3", myFont, myBrushBlack, (float)(X + 30), (float)(Y + 110));
-                    graphicsObj.DrawString("4", myFont, myBrushBlack, (float)(X + 45), (float)(Y + 110));
-                    graphicsObj.DrawString("5", myFont, myBrushBlack, (float)(X + 60), (float)(Y + 110));
-                    graphicsObj.DrawString("6", myFont, myBrushBlack, (float)(X + 75), (float)(Y + 110));
-                    graphicsObj.DrawString("7", myFont, myBrushBlack, (float)(X + 90), (float)(Y + 110));
-                    graphicsObj.DrawString("8", myFont, myBrushBlack, (float)(X + 105), (float)(Y + 110));
-                    graphicsObj.DrawString("S", myFont, myBrushBlack, (float)(X + 120), (float)(Y + 110));
+                    graphicsObj.DrawString("1", myFont, myBrushBlack, X, Y + 110);
+                    graphicsObj.DrawString("2", myFont, myBrushBlack, X + 15, Y + 110);
+                    graphicsObj.DrawString("3", myFont, myBrushBlack, X + 30, Y + 110);
+                    graphicsObj.DrawString("4", myFont, myBrushBlack, X + 45, Y + 110);
+                    graphicsObj.DrawString("5", myFont, myBrushBlack, X + 60, Y + 110);
+                    graphicsObj.DrawString("6", myFont, myBrushBlack, X + 75, Y + 110);
+                    graphicsObj.DrawString("7", myFont, myBrushBlack, X + 90, Y + 110);
+                    graphicsObj.DrawString("8", myFont, myBrushBlack, X + 105, Y + 110);
+                    graphicsObj.DrawString("S", myFont, myBrushBlack, X + 120, Y + 110);
                 }
             }
         }

@@ -58,7 +58,7 @@ namespace CableProwler
 
         private void aboutToolStripMenuItem_Click(object sender, EventArgs e)
         {
-            MessageBox.Show(Cable_Prowler_Controller[(int)Language] + "\r\nVersion " + typeof(MainForm).Assembly.GetName().Version, About[(int)Language]);
+            MessageBox.Show(Cable_Prowler_Controller[Language] + "\r\nVersion " + typeof(MainForm).Assembly.GetName().Version, About[Language]);
         }
 
         private void MainForm_Load(object sender, EventArgs e)
@@ -91,10 +91,10 @@ namespace CableProwler
             }
             if (myDeviceDetected)
             {
-                toolStripStatusLabel1.Text = Cable_Prowler_Detected[(int)Language];
+                toolStripStatusLabel1.Text = Cable_Prowler_Detected[Language];
                 if (m_checkDevicesTimer != null) m_checkDevicesTimer.Stop();
             }
-            else toolStripStatusLabel1.Text = Cable_Prowler_not_Found[(int)Language];
+            else toolStripStatusLabel1.Text = Cable_Prowler_not_Found[Language];
             return myDeviceDetected;
         }
 
@@ -124,7 +124,7 @@ namespace CableProwler
         private bool tester_found()
         {
             if (!myDeviceDetected) FindTheProwlerHid();
-            if (!myDeviceDetected) MessageBox.Show(No_Cable_Prowler_Detected[(int)Language]);
+            if (!myDeviceDetected) MessageBox.Show(No_Cable_Prowler_Detected[Language]);
             return myDeviceDetected;
         }
 
@@ -143,7 +143,7 @@ namespace CableProwler
                 if (command == USB_WRITE_MEMORY) Array.Copy(image, offset, packet, 3, USB_BLOCK_SIZE);
                 if (!WriteToUSB(packet) || (command == USB_READ_MEMORY && !ReadFromUSB()))
                 {
-                    MessageBox.Show(No_Cable_Prowler_Detected[(int)Language]);
+                    MessageBox.Show(No_Cable_Prowler_Detected[Language]);
                     return false;
                 }
                 if (command == USB_READ_MEMORY) Array.Copy(buffer, 1, image, offset, USB_BLOCK_SIZE);
@@ -162,14 +162,14 @@ namespace CableProwler
                 Changed = true;
                 Display_files();
                 if (FileSelectValue.Items.Count != 0) FileSelectValue.SelectedIndex = 0;
-                updateStatusLog(Read_Cable_Prowler[(int)Language] + ": " + Number_of_files + " " + Files[(int)Language] + "\r\n");
+                updateStatusLog(Read_Cable_Prowler[Language] + ": " + Number_of_files + " " + Files[Language] + "\r\n");
             }
             enableButtons();
         }
 
         private void WriteToCableProwler_Click(object sender, EventArgs e)
         {
-            if (MessageBox.Show(erase_device_confirmation[(int)Language], Write_Cable_Prowler[(int)Language],
+            if (MessageBox.Show(erase_device_confirmation[Language], Write_Cable_Prowler[Language],
                 MessageBoxButtons.YesNo, MessageBoxIcon.Warning) == DialogResult.Yes)
                 writeChangesToProwler(true);
         }
@@ -183,7 +183,7 @@ namespace CableProwler
             if (!tester_found()) return;
             disableButtons();
             if (transfer_memory(USB_WRITE_MEMORY, erase ? new byte[programBuffer.Length] : programBuffer))
-                updateStatusLog((erase ? Write_Cable_Prowler[(int)Language] : exportResultsButton.Text) + "\r\n");
+                updateStatusLog((erase ? Write_Cable_Prowler[Language] : exportResultsButton.Text) + "\r\n");
             enableButtons();
         }
     }

@@ -24,7 +24,7 @@ namespace CableProwler
             else
             {
                 // Mating adapter is not connected
-                graphicsObj.DrawString(No_Remote[(int)Language], myFont, myBrushBlack, (float)(X + 10), (float)(Y + 40));
+                graphicsObj.DrawString(No_Remote[Language], myFont, myBrushBlack, X + 10, Y + 40);
             }
             if (Voice_mode == true)
             {
@@ -222,7 +222,7 @@ namespace CableProwler
             };
             if (Wshort == true)
             {
-                DisplayString1 = string.Format("{0} {1}", Short[(int)Language], Detect[(int)Language]);
+                DisplayString1 = string.Format("{0} {1}", Short[Language], Detect[Language]);
                 graphicsObj.DrawString(DisplayString1, myFont, myBrushRed, X + 90, Y + 9);
                 // Each wire with a nonzero Split_wire gets a drawing lane, so that separate short
                 // groups don't overlap. Lanes are handed out from 4 downward to the first wire of
@@ -372,19 +372,19 @@ namespace CableProwler
                         // In voice mode, pair 1 is checked through wire indices 1 and 6, not 0 and
                         // 1. This matches the voice-mode wire map drawn in display_wires.
                         if (Wshort == true && (Split_wire[1] != 0 || Split_wire[6] != 0))
-                        graphicsObj.DrawString(Short[(int)Language], myFont, myBrushRed, (float)(X + 270), (float)(Y + 136));
+                        graphicsObj.DrawString(Short[Language], myFont, myBrushRed, X + 270, Y + 136);
                     }
                  
                     if ((pair_short & 0x02) != 0)
                     {
                         if (Wshort == true && (Split_wire[2] != 0 || Split_wire[5] != 0))
-                            graphicsObj.DrawString(Short[(int)Language], myFont, myBrushRed, (float)(X + 270), (float)(Y + 156));
+                            graphicsObj.DrawString(Short[Language], myFont, myBrushRed, X + 270, Y + 156);
                     }
 
                     if ((pair_short & 0x04) != 0)
                     {
                         if (Wshort == true && (Split_wire[3] != 0 || Split_wire[4] != 0))
-                            graphicsObj.DrawString(Short[(int)Language], myFont, myBrushRed, (float)(X + 270), (float)(Y + 176));
+                            graphicsObj.DrawString(Short[Language], myFont, myBrushRed, X + 270, Y + 176);
                     }
                 }
                 else
@@ -392,19 +392,19 @@ namespace CableProwler
                     if ((pair_short & 0x1) != 0)
                     {
                         if (Wshort == true && (Split_wire[0] != 0 || Split_wire[1] != 0))
-                    graphicsObj.DrawString(Short[(int)Language], myFont, myBrushRed, (float)(X + 270), (float)(Y + 136));
+                    graphicsObj.DrawString(Short[Language], myFont, myBrushRed, X + 270, Y + 136);
                     }
 
                     if ((pair_short & 0x02) != 0)
                     {
                         if (Wshort == true && (Split_wire[2] != 0 || Split_wire[5] != 0))
-                            graphicsObj.DrawString(Short[(int)Language], myFont, myBrushRed, (float)(X + 270), (float)(Y + 156));
+                            graphicsObj.DrawString(Short[Language], myFont, myBrushRed, X + 270, Y + 156);
                     }
 
                     if ((pair_short & 0x04) != 0)
                     {
                         if (Wshort == true && (Split_wire[3] != 0 || Split_wire[4] != 0))
-                            graphicsObj.DrawString(Short[(int)Language], myFont, myBrushRed, (float)(X + 270), (float)(Y + 176));
+                            graphicsObj.DrawString(Short[Language], myFont, myBrushRed, X + 270, Y + 176);
                     }
 
                     // The fourth pair is only checked outside voice mode, because voice mode shows
@@ -412,7 +412,7 @@ namespace CableProwler
                     if ((pair_short & 0x08) != 0)
                     {
                         if (Wshort == true && (Split_wire[6] != 0 || Split_wire[7] != 0))
-                            graphicsObj.DrawString(Short[(int)Language], myFont, myBrushRed, (float)(X + 270), (float)(Y + 196));
+                            graphicsObj.DrawString(Short[Language], myFont, myBrushRed, X + 270, Y + 196);
                     }
                 }
             }
@@ -425,17 +425,17 @@ namespace CableProwler
         private void Init_ntwrk_screen(ref Graphics graphicsObj)
         {
 
-            graphicsObj.DrawLine(myPen1, (Int32)X, Y + 134, X + 320, Y + 134);
-            graphicsObj.DrawLine(myPen1, (Int32)X, Y + 37, X + 320, Y + 37);
+            graphicsObj.DrawLine(myPen1, X, Y + 134, X + 320, Y + 134);
+            graphicsObj.DrawLine(myPen1, X, Y + 37, X + 320, Y + 37);
             graphicsObj.DrawImageUnscaledAndClipped(NetworkBlack, NetworkBlackRectangle);
             graphicsObj.DrawString("PoE", myFont, myBrushBlack, X + 30, Y + 9);
-            graphicsObj.DrawLine(myPen1, X + 140, (Int32)Y + 138, X + 140, (Int32)Y + 216);
-            graphicsObj.DrawString(Connected_at[(int)Language], myFont, myBrushDarkBlue, X + 5, Y + 140);
-            graphicsObj.DrawString(Link_Capability[(int)Language], myFont, myBrushDarkBlue, X + 5, Y + 40);
+            graphicsObj.DrawLine(myPen1, X + 140, Y + 138, X + 140, Y + 216);
+            graphicsObj.DrawString(Connected_at[Language], myFont, myBrushDarkBlue, X + 5, Y + 140);
+            graphicsObj.DrawString(Link_Capability[Language], myFont, myBrushDarkBlue, X + 5, Y + 40);
             graphicsObj.DrawString("PoE", myFont, myBrushDarkBlue, X + 145, Y + 140);
             // The soft-key bar spans the bottom 24 pixels, Y+216 to Y+240, across the full
             // 320-pixel width.
-            graphicsObj.FillRectangle(myBrushDarkRoyalBlue, (Int32)X, Y + 216, 320, 24);
+            graphicsObj.FillRectangle(myBrushDarkRoyalBlue, X, Y + 216, 320, 24);
             graphicsObj.DrawImageUnscaled(LinkBlinkWhite, X + 95, Y + 220);
             graphicsObj.DrawImageUnscaled(CableTestWhite, X + 10, Y + 220);
             graphicsObj.DrawString("PoE", myFont, myBrushWhite, X + 172, Y + 221);
@@ -509,7 +509,7 @@ namespace CableProwler
             // heading on row Y+40.
             if ((Port_Status_capability & 0x0010) != 0)
 
-                graphicsObj.DrawString(Link_Flow_Control[(int)Language], myFont, myBrushBlack, X + 160, Y + 40);
+                graphicsObj.DrawString(Link_Flow_Control[Language], myFont, myBrushBlack, X + 160, Y + 40);
         }
         private void Display_Poe(double Enet_volts_min, double Enet_volts_high, double Enet_volts_Amps, byte PoE_mode, bool PoE_Plus, ref Graphics graphicsObj)
         {
@@ -549,9 +549,9 @@ namespace CableProwler
                     graphicsObj.DrawString(DisplayString1, myFont, myBrushRed, X + 150, Y + 190);
                 // Each label sits on the same row as its reading: Min beside Enet_volts_min at
                 // Y+170, Max beside Enet_volts_high at Y+190.
-                DisplayString1 = string.Format("Min {0}", load[(int)Language]);
+                DisplayString1 = string.Format("Min {0}", load[Language]);
                 graphicsObj.DrawString(DisplayString1, myFont, myBrushBlack, X + 215, Y + 170);
-                DisplayString1 = string.Format("Max {0}", load[(int)Language]);
+                DisplayString1 = string.Format("Max {0}", load[Language]);
                 graphicsObj.DrawString(DisplayString1, myFont, myBrushBlack, X + 215, Y + 190);
             }
         }
