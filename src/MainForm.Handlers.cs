@@ -771,7 +771,7 @@ namespace CableProwler
                     {
                         // Any code with bit 0x2000 set is reported as a communication error, ahead
                         // of the device-mismatch check.
-                        if (0x2000 == ((int)result & 0x2000))
+                        if (ReturnCodes.CYRET_ERR_COMM_MASK == (result & ReturnCodes.CYRET_ERR_COMM_MASK))
                         {
                             textBox_StatusLog.Text += It_may_be_necessary[Language];
                             textBox_StatusLog.SelectionStart = textBox_StatusLog.Text.Length;

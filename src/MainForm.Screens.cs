@@ -315,7 +315,7 @@ namespace CableProwler
         {
             // Only bit 0 of pair_short is read for coax. The word goes at X+270 on the same row as
             // the "Coax" label (Y+136).
-            if ((pair_short & 0x01) != 0)
+            if ((pair_short & SHORT1) != 0)
             {
                 graphicsObj.DrawLine(myPenRed, X + 96, Y + 59, X + 100, Y + 62);
                 graphicsObj.DrawString(Short[Language], myFont, myBrushRed, X + 270, Y + 136);

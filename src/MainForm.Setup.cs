@@ -190,7 +190,7 @@ namespace CableProwler
         bool Wire_Type = false;
         bool Pair_order = false;
         bool meters = false;
-        UInt16[] File_Numbers = new UInt16[256];
+        UInt16[] File_Numbers = new UInt16[MAX_FILES];
 
         
         Pen myPenMulti = new Pen(Color.Red, 4);

@@ -367,7 +367,7 @@ namespace CableProwler
                 // a Split_wire entry.
                 if (Voice_mode == true)
                 {
-                    if ((pair_short & 0x1) != 0)
+                    if ((pair_short & SHORT1) != 0)
                     {
                         // In voice mode, pair 1 is checked through wire indices 1 and 6, not 0 and
                         // 1. This matches the voice-mode wire map drawn in display_wires.
@@ -375,13 +375,13 @@ namespace CableProwler
                         graphicsObj.DrawString(Short[Language], myFont, myBrushRed, X + 270, Y + 136);
                     }
                  
-                    if ((pair_short & 0x02) != 0)
+                    if ((pair_short & SHORT2) != 0)
                     {
                         if (Wshort == true && (Split_wire[2] != 0 || Split_wire[5] != 0))
                             graphicsObj.DrawString(Short[Language], myFont, myBrushRed, X + 270, Y + 156);
                     }
 
-                    if ((pair_short & 0x04) != 0)
+                    if ((pair_short & SHORT3) != 0)
                     {
                         if (Wshort == true && (Split_wire[3] != 0 || Split_wire[4] != 0))
                             graphicsObj.DrawString(Short[Language], myFont, myBrushRed, X + 270, Y + 176);
@@ -389,19 +389,19 @@ namespace CableProwler
                 }
                 else
                 {
-                    if ((pair_short & 0x1) != 0)
+                    if ((pair_short & SHORT1) != 0)
                     {
                         if (Wshort == true && (Split_wire[0] != 0 || Split_wire[1] != 0))
                     graphicsObj.DrawString(Short[Language], myFont, myBrushRed, X + 270, Y + 136);
                     }
 
-                    if ((pair_short & 0x02) != 0)
+                    if ((pair_short & SHORT2) != 0)
                     {
                         if (Wshort == true && (Split_wire[2] != 0 || Split_wire[5] != 0))
                             graphicsObj.DrawString(Short[Language], myFont, myBrushRed, X + 270, Y + 156);
                     }
 
-                    if ((pair_short & 0x04) != 0)
+                    if ((pair_short & SHORT3) != 0)
                     {
                         if (Wshort == true && (Split_wire[3] != 0 || Split_wire[4] != 0))
                             graphicsObj.DrawString(Short[Language], myFont, myBrushRed, X + 270, Y + 176);
@@ -409,7 +409,7 @@ namespace CableProwler
 
                     // The fourth pair is only checked outside voice mode, because voice mode shows
                     // six conductors.
-                    if ((pair_short & 0x08) != 0)
+                    if ((pair_short & SHORT4) != 0)
                     {
                         if (Wshort == true && (Split_wire[6] != 0 || Split_wire[7] != 0))
                             graphicsObj.DrawString(Short[Language], myFont, myBrushRed, X + 270, Y + 196);
@@ -452,25 +452,25 @@ namespace CableProwler
         {
             // Nothing is written unless bit 0x0020 is set. Each remaining bit then picks one of
             // two labels, except 0x2000, which only adds "Rev".
-            if ((Port_Status_link & 0x0020) != 0)
+            if ((Port_Status_link & PORT_STATUS_LINK_GOOD) != 0)
             {
-                if ((Port_Status_link & 0x0400) != 0)
+                if ((Port_Status_link & PORT_STAT_SPEED_100MBIT) != 0)
                     graphicsObj.DrawString("100 Base-TX", myFont, myBrushBlack, X + 5, Y + 170);
                 else
                     graphicsObj.DrawString("10 Base-T", myFont, myBrushBlack, X + 5, Y + 170);
                 // The MDI/MDI-X label and the duplex label share the Y+190 row, at X+5 and X+60.
-                if ((Port_Status_link & 0x0080) != 0)
+                if ((Port_Status_link & PORT_MDIX_STATUS) != 0)
                     graphicsObj.DrawString("MDI", myFont, myBrushBlack, X + 5, Y + 190);
                 else
                     graphicsObj.DrawString("MDI-X", myFont, myBrushBlack, X + 5, Y + 190);
 
-                if ((Port_Status_link & 0x0200) != 0)
+                if ((Port_Status_link & PORT_STAT_FULL_DUPLEX) != 0)
                     graphicsObj.DrawString("FDX", myFont, myBrushBlack, X + 60, Y + 190);
 
                 else
                     graphicsObj.DrawString("HDX", myFont, myBrushBlack, X + 60, Y + 190);
 
-                if ((Port_Status_link & 0x2000) != 0)
+                if ((Port_Status_link & PORT_REVERSED_POLARITY) != 0)
                     graphicsObj.DrawString("Rev", myFont, myBrushBlack, X + 100, Y + 190);
             }
         }
@@ -480,23 +480,23 @@ namespace CableProwler
             // The 10 and 100 Mb rows are gated by bit 0x0040. Within each speed, 0x0002/0x0008
             // mean full duplex and 0x0001/0x0004 mean half. If neither bit of a speed is set, its
             // row stays blank.
-            if ((Port_Status_capability & 0x0040) != 0)
+            if ((Port_Status_capability & PORT_AUTO_NEG_COMPLETE) != 0)
             {
-                if (((Port_Status_capability & 0x0002) != 0) & ((Port_Status_capability & 0x0001) != 0))
+                if (((Port_Status_capability & PORT_REMOTE_10BT_FD) != 0) & ((Port_Status_capability & PORT_REMOTE_10BT) != 0))
                     graphicsObj.DrawString("  10Base-T     Full / Half Duplex", myFont, myBrushBlack, X + 15, Y + 70);
                 else
-                    if (((Port_Status_capability & 0x0002)) == 0 & ((Port_Status_capability & 0x0001)) != 0)
+                    if (((Port_Status_capability & PORT_REMOTE_10BT_FD)) == 0 & ((Port_Status_capability & PORT_REMOTE_10BT)) != 0)
                     graphicsObj.DrawString("  10Base-T     Half Duplex", myFont, myBrushBlack, X + 15, Y + 70);
                 else
-                    if ((Port_Status_capability & 0x0002) != 0 & (Port_Status_capability & 0x0001) == 0)
+                    if ((Port_Status_capability & PORT_REMOTE_10BT_FD) != 0 & (Port_Status_capability & PORT_REMOTE_10BT) == 0)
                     graphicsObj.DrawString("  10Base-T     Full Duplex", myFont, myBrushBlack, X + 15, Y + 70);
-                if (((Port_Status_capability & 0x0008) != 0) & ((Port_Status_capability & 0x0004) != 0))
+                if (((Port_Status_capability & PORT_REMOTE_100BTX_FD) != 0) & ((Port_Status_capability & PORT_REMOTE_100BTX) != 0))
                     graphicsObj.DrawString("100Base-TX   Full / Half Duplex", myFont, myBrushBlack, X + 15, Y + 90);
                 else
-                    if (((Port_Status_capability & 0x0008) == 0) & ((Port_Status_capability & 0x0004) != 0))
+                    if (((Port_Status_capability & PORT_REMOTE_100BTX_FD) == 0) & ((Port_Status_capability & PORT_REMOTE_100BTX) != 0))
                     graphicsObj.DrawString("100Base-TX   Half Duplex", myFont, myBrushBlack, X + 15, Y + 90);
                 else
-                        if ((Port_Status_capability & 0x0008) != 0 & (Port_Status_capability & 0x0004) == 0)
+                        if ((Port_Status_capability & PORT_REMOTE_100BTX_FD) != 0 & (Port_Status_capability & PORT_REMOTE_100BTX) == 0)
                     graphicsObj.DrawString("100Base-TX   Full Duplex", myFont, myBrushBlack, X + 15, Y + 90);
 
             }
@@ -507,7 +507,7 @@ namespace CableProwler
                 graphicsObj.DrawString("1000Base-T     Full / Half Duplex", myFont, myBrushBlack, X + 5, Y + 110);
             // The flow-control note is also outside the 0x0040 gate and is placed beside the
             // heading on row Y+40.
-            if ((Port_Status_capability & 0x0010) != 0)
+            if ((Port_Status_capability & PORT_REMOTE_SYM_PAUSE) != 0)
 
                 graphicsObj.DrawString(Link_Flow_Control[Language], myFont, myBrushBlack, X + 160, Y + 40);
         }
