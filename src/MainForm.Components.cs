@@ -300,7 +300,6 @@ namespace CableProwler
 
             // check 20001 for win XP, 20003 for Vista or Win7
             bool found = false;
-            int NLogs = eventLog.Entries.Count;
             foreach (EventLogEntry entry in eventLog.Entries)
             {
                 long eid;

@@ -508,10 +508,9 @@ namespace CableProwler
                     // Waiting_for_bootloader makes the DeviceAttached handler start Do_Update when
                     // it appears.
                     Waiting_for_bootloader = true;
-                    string VideTemp = myVendorID.ToString("X");
                     // The bootloader enumerates under product ID 0002, and the normal device under
                     // 0001 (see the check below).
-                    string idTemp = "VID_" + VideTemp + "&PID_0002";
+                    string idTemp = "VID_" + myVendorID.ToString("X") + "&PID_0002";
                     if (!isDriverInstalled(idTemp))
                     {
                         System.Console.WriteLine("no bootloader driver found");
@@ -525,8 +524,7 @@ namespace CableProwler
                 else
                 {
 
-                    string VideTemp = myVendorID.ToString("X");
-                    string idTemp = "VID_" + VideTemp + "&PID_0001";
+                    string idTemp = "VID_" + myVendorID.ToString("X") + "&PID_0001";
                     if (!isDriverInstalled(idTemp))
                     {
                         System.Console.WriteLine("no cp driver found");
@@ -551,8 +549,7 @@ namespace CableProwler
                     }
                     else
                     {
-                        VideTemp = myVendorID.ToString("X");
-                        idTemp = "VID_" + VideTemp + "&PID_0002";
+                        idTemp = "VID_" + myVendorID.ToString("X") + "&PID_0002";
                         if (!isDriverInstalled(idTemp))
                         {
                             System.Console.WriteLine("no bootloader driver found");
@@ -629,8 +626,7 @@ namespace CableProwler
 			if (BootloaderHIDDevice != null)
 			{
 				System.Console.WriteLine("\n***device attached****\n");
-                string VideTemp = myVendorID.ToString("X");
-                string idTemp = "VID_" + VideTemp + "&PID_0002";
+                string idTemp = "VID_" + myVendorID.ToString("X") + "&PID_0002";
                 if (!isDriverInstalled(idTemp))
                 {
                     System.Console.WriteLine("no bootloader driver found");

@@ -232,9 +232,7 @@ namespace CableProwler
         /// </summary>
         public int OpenConnection()
         {
-            int rc = ERR_SUCCESS;
-            rc = GetBootloaderHidDevice() ? ERR_SUCCESS : ERR_OPEN; //OK on success, ERR otherwise
-            return rc;
+            return GetBootloaderHidDevice() ? ERR_SUCCESS : ERR_OPEN; //OK on success, ERR otherwise
         }
 
         /// <summary>
@@ -243,9 +241,8 @@ namespace CableProwler
         /// </summary>
         public int CloseConnection()
         {
-            int rc = ERR_SUCCESS;
             BootloaderHIDDevice = null; //GetBootloaderHidDevice() sets this to non-NULL if attached
-            return rc;
+            return ERR_SUCCESS;
         }
 
         //Note: must call CloseConnection after ReadData to return handle back to original state (unattached)
@@ -255,7 +252,6 @@ namespace CableProwler
             // ends up as ERR_READ rather than a stale handle.
             int rc;
             Boolean result = false;
-            byte[] inBuff = new byte[size];
             if (GetBootloaderHidDevice())
             {
                 result = BootloaderHIDDevice.ReadInput();
@@ -264,7 +260,7 @@ namespace CableProwler
                 // Byte 0 of the HID input buffer is the report ID, so the payload starts at index
                 // 1. The copy is capped at the buffer length minus that byte. With a 65-byte
                 // DataBuf and a size of 64, exactly 64 payload bytes reach the caller.
-                inBuff = BootloaderHIDDevice.Inputs.DataBuf;
+                byte[] inBuff = BootloaderHIDDevice.Inputs.DataBuf;
                 Marshal.Copy(inBuff, 1, buffer, Math.Min(size, inBuff.Length - 1));
                 // The copy above runs even when ReadInput failed, so the caller must check rc
                 // before trusting the buffer contents.
@@ -281,7 +277,6 @@ namespace CableProwler
             // The staging array is fixed at 64 bytes, one report's payload. A size above 64 makes
             // Marshal.Copy throw, so the size must stay at or below 64.
             byte[] outBuff = new byte[64];
-            Boolean result = true;
             Marshal.Copy(buffer, outBuff, 0, size);
             if (GetBootloaderHidDevice())
             {
@@ -292,8 +287,7 @@ namespace CableProwler
                 {
                     BootloaderHIDDevice.Outputs.DataBuf[i] = outBuff[i - 1];
                 }
-                result = BootloaderHIDDevice.WriteOutput();
-                if (result) return ERR_SUCCESS; else return ERR_WRITE;
+                if (BootloaderHIDDevice.WriteOutput()) return ERR_SUCCESS; else return ERR_WRITE;
             }
             else return ERR_WRITE;
         }
