@@ -888,8 +888,8 @@ namespace CableProwler
 
                     document.Open();
                     float pictureLeft = 10;
-                    float pictureTop = 10;
-                    float textLeft = 160;
+                    float textLeft = 10;
+                    float pictureTop = 160;
                     float textTop = 20;
                     int counter = 0;
                     for (int x = 0; x < FileSelectValue.Items.Count; x++) 
@@ -902,8 +902,8 @@ namespace CableProwler
                             if (counter == 3)
                             {
                                 pictureLeft = 10;
-                                pictureTop = 10;
-                                textLeft = 355;
+                                textLeft = 10;
+                                pictureTop = 355;
                                 textTop = 195;
                                 
                             }
@@ -911,16 +911,16 @@ namespace CableProwler
                             {
                                 
                                 pictureLeft = 10;
-                                pictureTop = 10;
-                                textLeft = 545;
+                                textLeft = 10;
+                                pictureTop = 545;
                                 textTop = 190; 
                             }
                             else if (counter == 9)
                             {
                                 
                                 pictureLeft = 10;
-                                pictureTop = 10;
-                                textLeft = 735;
+                                textLeft = 10;
+                                pictureTop = 735;
                                 textTop = 190;
                                 
                             }
@@ -931,8 +931,8 @@ namespace CableProwler
                                 document.NewPage();
                                 counter = 0;
                                 pictureLeft = 10;
-                                pictureTop = 10;
-                                textLeft = 160;
+                                textLeft = 10;
+                                pictureTop = 160;
                                 textTop = 20;
                                            
                             }
@@ -940,24 +940,21 @@ namespace CableProwler
                             get_next_image((byte)x);
                             iTextSharp.text.Image jpg = iTextSharp.text.Image.GetInstance(Path.GetFullPath("temp.jpg"));
                             jpg.ScaleToFit(180f, 270f);
-                            // textLeft is used as the distance from the top of the page for the
-                            // image, and pictureTop as the paragraph indent; the names do not
-                            // match their use.
-                            jpg.SetAbsolutePosition(pictureLeft, document.PageSize.Height - textLeft);
+                            jpg.SetAbsolutePosition(pictureLeft, document.PageSize.Height - pictureTop);
                             document.Add(jpg);
                             
                             // TestName.Text is refreshed by restore_file_data inside
                             // get_next_image, so each caption names its own test.
                             Paragraph p = new Paragraph(TestName.Text);
                             p.SpacingBefore = textTop;
-                            p.IndentationLeft = pictureTop;
+                            p.IndentationLeft = textLeft;
                             p.SetLeading(0, 0);
                             document.Add(p);
 
                             
 
                             pictureLeft += 205;
-                            pictureTop += 205;
+                            textLeft += 205;
                             // Only the first caption of a group gets the spacing before it; the
                             // later ones follow on with no extra gap.
                             textTop = 0;
