@@ -375,7 +375,7 @@ namespace CableProwler
 
             graphicsObj.DrawString(Pair_1_6[Language], myFont, myBrushDarkGreen, X + 5, Y + 136);
             graphicsObj.DrawString(Pair_2_5[Language], myFont, myBrushOrange, X + 5, Y + 156);
-            graphicsObj.DrawString(Pair_3_4[Language], myFont, myBrushDarkBlue, X + 5, Y + 176);
+            graphicsObj.DrawString(Pair_3_4[Language], myFont, myBrushBlue, X + 5, Y + 176);
 
             DisplayString1 = string.Format("{1} {0:f1} %", RJ45_NVP * 100, VOP[Language]);
             graphicsObj.DrawString(DisplayString1, myFont, myBrushBlack, X + 215, Y + 111);
@@ -448,7 +448,7 @@ namespace CableProwler
                 graphicsObj.DrawString(Pair_3_6[Language], myFont, myBrushOrange, X + 5, Y + 156);
             }
 
-            graphicsObj.DrawString(Pair_4_5[Language], myFont, myBrushDarkBlue, X + 5, Y + 176);
+            graphicsObj.DrawString(Pair_4_5[Language], myFont, myBrushBlue, X + 5, Y + 176);
             graphicsObj.DrawString(Pair_7_8[Language], myFont, myBrushBrown, X + 5, Y + 196);
 
             // Arguments here are label then value, while the voice and coax screens pass them

@@ -212,7 +212,7 @@ namespace CableProwler
         Brush myBrushBlack = new SolidBrush(Color.Black);
         Brush myBrushOrange = new SolidBrush(Color.Orange);
         Brush myBrushDarkGreen = new SolidBrush(Color.DarkGreen);
-        Brush myBrushDarkBlue = new SolidBrush(Color.Blue);
+        Brush myBrushBlue = new SolidBrush(Color.Blue);
         Brush myBrushBrown = new SolidBrush(Color.Brown);
         Brush myBrushDarkRoyalBlue = new SolidBrush(ColorTranslator.FromHtml("#36578c"));
         Brush myBrushRed = new SolidBrush(Color.Red);

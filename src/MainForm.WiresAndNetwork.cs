@@ -151,7 +151,7 @@ namespace CableProwler
             else
             {
                 graphicsObj.DrawLine(myPenDarkBlue, X + Mposx[4], Y + 70, X + Bposx[4], Y + 103);
-                graphicsObj.FillEllipse(myBrushDarkBlue, X + Mposx[4] - 5, Y + 67, 10, 4);
+                graphicsObj.FillEllipse(myBrushBlue, X + Mposx[4] - 5, Y + 67, 10, 4);
             }
                 if (x_val[4] != 0)
             {
@@ -162,7 +162,7 @@ namespace CableProwler
             {
                 graphicsObj.DrawLine(myPenDarkBlue, X + Mposx[5], Y + 70, X + Bposx[5], Y + 103);
                 graphicsObj.DrawLine(myPenWhite, X + Mposx[5], Y + 70, X + Bposx[5], Y + 103);
-                graphicsObj.FillEllipse(myBrushDarkBlue, X + Mposx[5] - 5, Y + 67, 10, 4);
+                graphicsObj.FillEllipse(myBrushBlue, X + Mposx[5] - 5, Y + 67, 10, 4);
             }
                     // In voice mode neither branch runs, so conductors 7 and 8 are not drawn at
                     // all.
@@ -430,9 +430,9 @@ namespace CableProwler
             graphicsObj.DrawImageUnscaledAndClipped(NetworkBlack, NetworkBlackRectangle);
             graphicsObj.DrawString("PoE", myFont, myBrushBlack, X + 30, Y + 9);
             graphicsObj.DrawLine(myPen1, X + 140, Y + 138, X + 140, Y + 216);
-            graphicsObj.DrawString(Connected_at[Language], myFont, myBrushDarkBlue, X + 5, Y + 140);
-            graphicsObj.DrawString(Link_Capability[Language], myFont, myBrushDarkBlue, X + 5, Y + 40);
-            graphicsObj.DrawString("PoE", myFont, myBrushDarkBlue, X + 145, Y + 140);
+            graphicsObj.DrawString(Connected_at[Language], myFont, myBrushBlue, X + 5, Y + 140);
+            graphicsObj.DrawString(Link_Capability[Language], myFont, myBrushBlue, X + 5, Y + 40);
+            graphicsObj.DrawString("PoE", myFont, myBrushBlue, X + 145, Y + 140);
             // The soft-key bar spans the bottom 24 pixels, Y+216 to Y+240, across the full
             // 320-pixel width.
             graphicsObj.FillRectangle(myBrushDarkRoyalBlue, X, Y + 216, 320, 24);
